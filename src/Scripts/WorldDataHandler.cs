@@ -301,6 +301,7 @@ public class WorldDataHandler : MonoBehaviour {
 		aesCryptography.Key = xorByteArray;
 		aesCryptography.Mode = CipherMode.CBC;
 		aesCryptography.Padding = PaddingMode.PKCS7;
+		aesCryptography.IV = new byte[16]; // one fixed IV, so that a save reads back
 
 		if (mode == 1) {
 			// Save Binay Data

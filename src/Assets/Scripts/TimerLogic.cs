@@ -1487,7 +1487,7 @@ public class TimerLogic : MonoBehaviour {
         {
             typeDrawCount = 3;
         }
-        if (stage >= 6)
+        else if (stage >= 6)
         {
             typeDrawCount = 2;
         }

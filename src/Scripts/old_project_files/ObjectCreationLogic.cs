@@ -880,6 +880,7 @@ public class ObjectCreationLogic : MonoBehaviour {
             WorldDataHandler.worldDataHandler.blocksLeftInStage--;
         }
 
+		if (GetComponent<TimerLogic>().runBasicTutorial) { GetComponent<TimerLogic>().currentTutorialStep++; GetComponent<TimerLogic>().ActivateNewTutorialStep(); } //the tutorial counts spawned blocks
 		return newBlock.gameObject;
 	}
 

@@ -213,6 +213,7 @@ public class BasicBuildingBlock : MonoBehaviour
                         }
 
                         Destroy(gameObject); //destroys clicked building block
+                        if (timerLogic.runBasicTutorial) { timerLogic.currentTutorialStep++; timerLogic.ActivateNewTutorialStep(); } //the tutorial counts deleted blocks
                     }
                 }
             }
