@@ -13,7 +13,7 @@ public static class Player
 	public static void Start(int scene)
 	{
 		Engine.Reset();
-		Engine.sceneBuilder = Scenes.Build;
+		Engine.sceneBuilder = Build;
 		Prefabs.Register();
 		WorldPrefabs.Register();
 		if (scene != 0)
@@ -26,6 +26,27 @@ public static class Player
 
 	// One typed command; returns what `show` prints, an error line for a harmless mistake, else ""
 	public static string Run(string line)
+	{
+		sceneLoaded = false;
+		string result = Command(line);
+		if (sceneLoaded)
+		{
+			// Unity goes on running frames: the scene just loaded gets its first one (Start, first Update)
+			Engine.Frame();
+		}
+		return result;
+	}
+
+	static bool sceneLoaded;
+
+	// Scenes.Build, noting that a scene was loaded
+	static void Build(int scene)
+	{
+		sceneLoaded = true;
+		Scenes.Build(scene);
+	}
+
+	static string Command(string line)
 	{
 		line = line.Trim();
 		int space = line.IndexOf(' ');
@@ -111,15 +132,15 @@ public static class Player
 			if (image != null && image.enabled)
 			{
 				Button button = gameObject.GetComponent<Button>();
-				text.AppendLine((button == null ? "Image " : button.interactable ? "Button " : "Button (off) ") + gameObject.name);
+				text.AppendLine((button == null ? "Image " : button.interactable ? "Button " : "Button (off) ") + gameObject.name + Named(image.sprite) + Label(button));
 			}
 			RawImage rawImage = gameObject.GetComponent<RawImage>();
 			if (rawImage != null && rawImage.enabled)
 			{
-				text.AppendLine("RawImage " + gameObject.name + (rawImage.texture == null ? "" : ": " + rawImage.texture.name));
+				text.AppendLine("RawImage " + gameObject.name + Named(rawImage.texture));
 			}
 			Text label = gameObject.GetComponent<Text>();
-			if (label != null && label.enabled)
+			if (label != null && label.enabled && Label(gameObject.transform.parent == null ? null : gameObject.transform.parent.GetComponent<Button>()) == "")
 			{
 				text.AppendLine("Text " + gameObject.name + ": " + Quote(label.text));
 			}
@@ -127,7 +148,8 @@ public static class Player
 		Camera camera = Camera.main;
 		if (camera != null)
 		{
-			text.AppendLine("Camera at " + F(camera.transform.position) + " size " + F(camera.orthographicSize));
+			AudioSource music = camera.GetComponent<AudioSource>();
+			text.AppendLine("Camera at " + F(camera.transform.position) + " size " + F(camera.orthographicSize) + (music == null ? "" : music.isPlaying ? ", music playing" : ", music stopped"));
 		}
 		foreach (GameObject gameObject in Engine.sceneObjects)
 		{
@@ -251,6 +273,23 @@ public static class Player
 			}
 		}
 		return numbers;
+	}
+
+	// " LABEL" of a button whose child 0 is an active text (shown on the button's line), else nothing
+	static string Label(Button button)
+	{
+		if (button == null || button.transform.childCount == 0)
+		{
+			return "";
+		}
+		Text label = button.transform.GetChild(0).GetComponent<Text>();
+		return label == null || !label.enabled || !label.gameObject.activeInHierarchy ? "" : " " + Quote(label.text);
+	}
+
+	// ": NAME" of a named asset, else nothing
+	static string Named(UnityEngine.Object asset)
+	{
+		return asset == null || string.IsNullOrEmpty(asset.name) ? "" : ": " + asset.name;
 	}
 
 	static string Quote(string text)
