@@ -65,13 +65,13 @@ public static class IntroScene
 		sorcererLightning.endPoint = new Vector3(-14, 110, 0);
 
 		GameObject storyBubble = Make.Obj("Story Bubble");
-		storyBubble.transform.position = new Vector3(-2, 75, -3);
+		storyBubble.transform.position = new Vector3(-2, 5, -3);
 		Make.SpriteObj("Story Picture", storyBubble.transform, 80f, 50f, null, false);
 		List<GameObject> bubbles = new List<GameObject>();
 		for (int i = 0; i < 3; i++)
 		{
 			SpriteRenderer bubble = Make.SpriteObj("Bubble " + (i + 1), storyBubble.transform, 3f + i * 2, 3f + i * 2);
-			bubble.transform.localPosition = new Vector3(-10 + i * 3, -40 + i * 8, 0);
+			bubble.transform.localPosition = new Vector3(-30 + i * 6, -35 + i * 6, 0);
 			bubbles.Add(bubble.gameObject);
 		}
 		List<Sprite> stories = new List<Sprite> { Make.Sprite(80f, 50f), Make.Sprite(80f, 50f), Make.Sprite(80f, 50f), Make.Sprite(80f, 50f) };
@@ -84,8 +84,9 @@ public static class IntroScene
 		dataHandler.constructionDelayed = true;
 		dataHandler.constructionTime = 5;
 
-		// The camera with its music: borders wide enough for every scripted view (size 80 at (-2, 37), the scroll 40 up)
-		Camera camera = Make.MainCamera(new Vector3(-2, 37, -10), 80);
+		// The camera with its music, at the story 40 below the tutorial's home view (-2, 37) size 80;
+		// the borders hold every scripted view
+		Camera camera = Make.MainCamera(new Vector3(-2, -3, -10), 80);
 		IntroCamera introCamera = camera.gameObject.AddComponent<IntroCamera>();
 		introCamera.introLogic = introLogic;
 		introCamera.parallaxBackground = background;
@@ -96,7 +97,7 @@ public static class IntroScene
 		introCamera.leftCameraBorder = -150;
 		introCamera.rightCameraBorder = 150;
 		introCamera.topCameraBorder = 160;
-		introCamera.bottomCameraBorder = -45;
+		introCamera.bottomCameraBorder = -85;
 		introCamera.movementAllowed = true;
 		introCamera.zoomingAllowed = true;
 

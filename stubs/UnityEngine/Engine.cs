@@ -56,10 +56,12 @@ namespace UnityEngine
 
 		internal static int version;
 		internal static bool loading;
+		internal static int suspended;   // while Instantiate builds a copy
 		internal static int pendingScene = -1;
 		internal static int activeScene;
 		static bool objectsDirty;
-		static GameObject pressed;
+		static readonly GameObject[] pressed = new GameObject[2];
+		static readonly GameObject[] lastHit = new GameObject[2];
 
 		// time
 		internal static double time, unscaledTime, fixedTime, fixedAccumulator;
@@ -96,7 +98,7 @@ namespace UnityEngine
 
 		internal static void Refresh(GameObject root)
 		{
-			if (root.isAsset || loading || root.destroyed)
+			if (root.isAsset || loading || suspended > 0 || root.destroyed)
 			{
 				return;
 			}
@@ -116,7 +118,7 @@ namespace UnityEngine
 		internal static void Refresh(MonoBehaviour b)
 		{
 			GameObject go = b.gameObject;
-			if (go.isAsset || loading || b.destroyed)
+			if (go.isAsset || loading || suspended > 0 || b.destroyed)
 			{
 				return;
 			}
@@ -389,44 +391,85 @@ namespace UnityEngine
 
 		// ---- mouse: hit test at the pointer ----
 
+		// As Unity's SendMouseEvents: the GUI hit and the 2D collider hit each get their own messages
 		static void MouseMessages()
 		{
-			GameObject hit;
-			if (Engine.mouseTarget != null)
+			GameObject guiHit, colliderHit;
+			GameObject target = Engine.mouseTarget;
+			if (target != null)
 			{
-				hit = Engine.mouseTarget.activeInHierarchy ? Engine.mouseTarget : null;
+				bool active = target.activeInHierarchy;
+				bool gui = target.GetComponent<GUITexture>() != null;
+				guiHit = active && gui ? target : null;
+				colliderHit = active && !gui ? target : null;
 			}
 			else
 			{
-				hit = HitTest(Engine.mousePosition);
+				guiHit = HitGui(Engine.mousePosition);
+				colliderHit = HitCollider(Engine.mousePosition);
 			}
-			if (mouseDown)
-			{
-				pressed = hit;
-				SendTo(hit, "OnMouseDown");
-			}
-			if (hit != null)
-			{
-				SendTo(hit, "OnMouseOver");
-			}
-			if (mouseHeld && pressed != null)
-			{
-				SendTo(pressed, "OnMouseDrag");
-			}
-			if (mouseUp && pressed != null)
-			{
-				GameObject released = pressed;
-				pressed = null;
-				SendTo(released, "OnMouseUp");
-				if (released == hit)
-				{
-					SendTo(released, "OnMouseUpAsButton");
-				}
-			}
+			SendMouseEvents(0, guiHit);
+			SendMouseEvents(1, colliderHit);
 		}
 
-		// GUITextures first (highest z), then 2D colliders under the pointer (lowest z, later-created on ties)
+		static void SendMouseEvents(int channel, GameObject hit)
+		{
+			if (mouseDown)
+			{
+				if (hit != null)
+				{
+					pressed[channel] = hit;
+					SendTo(hit, "OnMouseDown");
+				}
+			}
+			else if (!mouseHeld)
+			{
+				GameObject released = pressed[channel];
+				pressed[channel] = null;
+				if (released != null)
+				{
+					if (released == hit)
+					{
+						SendTo(released, "OnMouseUpAsButton");
+					}
+					SendTo(released, "OnMouseUp");
+				}
+			}
+			else if (pressed[channel] != null)
+			{
+				SendTo(pressed[channel], "OnMouseDrag");
+			}
+
+			if (hit == lastHit[channel])
+			{
+				if (hit != null)
+				{
+					SendTo(hit, "OnMouseOver");
+				}
+			}
+			else
+			{
+				if (lastHit[channel] != null)
+				{
+					SendTo(lastHit[channel], "OnMouseExit");
+				}
+				if (hit != null)
+				{
+					SendTo(hit, "OnMouseEnter");
+					SendTo(hit, "OnMouseOver");
+				}
+			}
+			lastHit[channel] = hit;
+		}
+
+		// The GUITexture first, else the 2D collider under a screen point
 		internal static GameObject HitTest(Vector3 screenPoint)
+		{
+			return HitGui(screenPoint) ?? HitCollider(screenPoint);
+		}
+
+		// The enabled GUITexture under the pointer; the highest z wins
+		static GameObject HitGui(Vector3 screenPoint)
 		{
 			GameObject best = null;
 			float bestZ = 0f;
@@ -447,10 +490,14 @@ namespace UnityEngine
 					}
 				}
 			}
-			if (best != null)
-			{
-				return best;
-			}
+			return best;
+		}
+
+		// The 2D collider under the pointer in the world; the lowest z wins, the later-created on ties
+		static GameObject HitCollider(Vector3 screenPoint)
+		{
+			GameObject best = null;
+			float bestZ = 0f;
 			Camera camera = Camera.main;
 			if (camera == null)
 			{
@@ -741,7 +788,8 @@ namespace UnityEngine
 					DestroyNow(go);
 				}
 			}
-			pressed = null;
+			Array.Clear(pressed);
+			Array.Clear(lastHit);
 			activeScene = index;
 			loading = true;
 			try
@@ -782,12 +830,15 @@ namespace UnityEngine
 			pendingScene = -1;
 			activeScene = 0;
 			loading = false;
-			pressed = null;
+			Array.Clear(pressed);
+			Array.Clear(lastHit);
 			version++;
 
 			time = unscaledTime = fixedTime = fixedAccumulator = 0;
 			frameCount = 0;
 			Time.timeScale = 1f;
+			Time.fixedDeltaTime = 0.02f;
+			suspended = 0;
 
 			Engine.mousePosition = Vector3.zero;
 			Engine.mouseHeld = false;

@@ -209,35 +209,43 @@ namespace UnityEngine
 				return copyAsset;
 			}
 
+			GameObject root;
 			Dictionary<object, object> map = new Dictionary<object, object>();
-			List<GameObject> copies = new List<GameObject>();
-			GameObject root = CopyObjects(sourceGo, null, map, copies);
-			foreach (KeyValuePair<object, object> pair in new List<KeyValuePair<object, object>>(map))
+			Runtime.suspended++;
+			try
 			{
-				if (pair.Key is Component from && !(from is Transform && from.GetType() == typeof(Transform)))
+				root = CopyObjects(sourceGo, null, map);
+				foreach (KeyValuePair<object, object> pair in new List<KeyValuePair<object, object>>(map))
 				{
-					CopyComponent(from, (Component)pair.Value, map);
+					if (pair.Key is Component from && !(from is Transform && from.GetType() == typeof(Transform)))
+					{
+						CopyComponent(from, (Component)pair.Value, map);
+					}
+				}
+
+				root.name = sourceGo.name + "(Clone)";
+				Transform source = sourceGo.transform;
+				if (position.HasValue)
+				{
+					root.transform.SetParent(parent, false);
+					root.transform.position = position.Value;
+					root.transform.rotation = rotation.Value;
+				}
+				else if (parent == null || worldSpace)
+				{
+					// at the original's place in the world
+					root.transform.position = source.position;
+					root.transform.rotation = source.rotation;
+					root.transform.SetParent(parent, true);
+				}
+				else
+				{
+					root.transform.SetParent(parent, false);
 				}
 			}
-
-			root.name = sourceGo.name + "(Clone)";
-			Transform source = sourceGo.transform;
-			if (position.HasValue)
+			finally
 			{
-				root.transform.SetParent(parent, false);
-				root.transform.position = position.Value;
-				root.transform.rotation = rotation.Value;
-			}
-			else if (parent == null || worldSpace)
-			{
-				// at the original's place in the world
-				root.transform.position = source.position;
-				root.transform.rotation = source.rotation;
-				root.transform.SetParent(parent, true);
-			}
-			else
-			{
-				root.transform.SetParent(parent, false);
+				Runtime.suspended--;
 			}
 
 			Runtime.Activated(root);
@@ -248,14 +256,13 @@ namespace UnityEngine
 			return root;
 		}
 
-		static GameObject CopyObjects(GameObject from, Transform parent, Dictionary<object, object> map, List<GameObject> copies)
+		static GameObject CopyObjects(GameObject from, Transform parent, Dictionary<object, object> map)
 		{
 			GameObject to = new GameObject(from.name, from.transform is RectTransform ? new[] { typeof(RectTransform) } : new Type[0]);
 			to.tag = from.tag;
 			to.layer = from.layer;
 			to.activeSelfFlag = from.activeSelf;
 			map[from] = to;
-			copies.Add(to);
 
 			Transform ft = from.transform, tt = to.transform;
 			tt.localPosition = ft.localPosition;
@@ -277,7 +284,7 @@ namespace UnityEngine
 			}
 			for (int i = 0; i < ft.childCount; i++)
 			{
-				CopyObjects(ft.GetChild(i).gameObject, tt, map, copies);
+				CopyObjects(ft.GetChild(i).gameObject, tt, map);
 			}
 			return to;
 		}
