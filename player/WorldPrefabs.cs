@@ -45,7 +45,7 @@ public static class WorldPrefabs
 		}
 
 		// The line to reach: a wide trigger bar; child 0 its upper part; a world-space canvas with the stage texts
-		GameObject border = Sprited(StageBorder, 60f, 0.4f, null);
+		GameObject border = Sprited(StageBorder, 60f, 0.4f, "Stage Border");	// tagged so that `show` lists the line
 		border.transform.position = new Vector3(0f, 0f, -2.75f);
 		border.AddComponent<BoxCollider2D>().isTrigger = true;
 		border.AddComponent<StageBorder>();
@@ -55,27 +55,27 @@ public static class WorldPrefabs
 
 		Engine.RegisterAsset(LightningSegment, Sprited(LightningSegment, 1f, 0.1f, null));
 
-		GameObject star = Sprited(ShootingStar, 1f, 1f, null);
+		GameObject star = Sprited(ShootingStar, 1f, 1f, "Hazard");	// hazards and splashes tagged so that `show` lists them
 		star.AddComponent<Rigidbody2D>().isKinematic = true;
 		star.AddComponent<global::ShootingStar>();
 		Engine.RegisterAsset(ShootingStar, star);
 
-		GameObject drop = Sprited(AcidDrop, 0.3f, 0.5f, null);
+		GameObject drop = Sprited(AcidDrop, 0.3f, 0.5f, "Hazard");
 		drop.AddComponent<BoxCollider2D>().isTrigger = true;
 		drop.AddComponent<Rigidbody2D>().velocity = new Vector2(0f, -5f);
 		drop.AddComponent<global::AcidDrop>();
 		Engine.RegisterAsset(AcidDrop, drop);
 
-		GameObject rock = Sprited(Rock, 1f, 1f, null);
+		GameObject rock = Sprited(Rock, 1f, 1f, "Hazard");
 		rock.AddComponent<BoxCollider2D>();
 		rock.AddComponent<Rigidbody2D>().velocity = new Vector2(0f, -9.81f);
 		Engine.RegisterAsset(Rock, rock);
 
-		SpriteRenderer firefly = Sprited(Firefly, 0.5f, 0.5f, null).GetComponent<SpriteRenderer>();
+		SpriteRenderer firefly = Sprited(Firefly, 0.5f, 0.5f, "Hazard").GetComponent<SpriteRenderer>();
 		firefly.color = new Color(1f, 1f, 0.5f, 0f);
 		Engine.RegisterAsset(Firefly, firefly.gameObject);
 
-		GameObject splash = Make.Obj(Name(Splash));
+		GameObject splash = Make.Obj(Name(Splash), null, "Splash");
 		splash.AddComponent<ParticleSystem>();
 		Engine.RegisterAsset(Splash, splash);
 

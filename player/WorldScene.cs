@@ -11,7 +11,7 @@ public static class WorldScene
 	const int Block = 0, Bonus = 1;
 	const int Both = 3;
 
-	// Menu buttons: name, tag, menu (Block / Bonus), worlds (1, 2, Both), start limit in world 1, in world 2,
+	// Menu buttons: name, tag, menu (Block / Bonus), worlds (1, 2, Both), start limit in world 1 (the tutorial), in world 2,
 	// maximal limit, flags: u unlocked, ∞ unlimited, s standard button, n needed (red) block, c colour picker
 	static readonly object[,] buttons =
 	{
@@ -19,14 +19,14 @@ public static class WorldScene
 		{ "Half Block Button", "Basic Button", Block, Both, 0, 0, 0, "u∞" },
 		{ "Medium Block Button", "Type 1 Button", Block, Both, 0, 6, 0, "u" },
 		{ "Medium Pillar Button", "Type 1 Button", Block, Both, 0, 3, 0, "u" },
-		{ "Long Block Button", "Type 2 Button", Block, Both, 0, 0, 0, "u" },
-		{ "Quadratic Block Button", "Type 2 Button", Block, Both, 0, 0, 0, "u" },
-		{ "Large Pillar Button", "Type 3 Button", Block, Both, 0, 0, 0, "u" },
+		{ "Long Block Button", "Type 2 Button", Block, Both, 0, 4, 0, "u" },
+		{ "Quadratic Block Button", "Type 2 Button", Block, Both, 0, 2, 0, "u" },
+		{ "Large Pillar Button", "Type 3 Button", Block, Both, 0, 1, 0, "u" },
 		{ "Large Double Pillar Button", "Type 4 Button", Block, Both, 0, 0, 0, "u" },
 		{ "Left Half Arch Button", "Extra Button", Block, Both, 0, 0, 0, "u" },
 		{ "Right Half Arch Button", "Extra Button", Block, Both, 0, 0, 0, "u" },
-		{ "Left Wedge Block Button", "Extra Button", Block, Both, 0, 0, 0, "u" },
-		{ "Right Wedge Block Button", "Extra Button", Block, Both, 0, 0, 0, "u" },
+		{ "Left Wedge Block Button", "Extra Button", Block, Both, 0, 2, 0, "u" },
+		{ "Right Wedge Block Button", "Extra Button", Block, Both, 0, 2, 0, "u" },
 		{ "Little Roof Button", "Extra Button", Block, Both, 0, 0, 0, "u" },
 		{ "Small Roof Button", "Needed Button", Block, Both, 0, 0, 0, "un" },
 		{ "Medium Roof Button", "Needed Button", Block, Both, 0, 0, 0, "un" },
@@ -140,12 +140,12 @@ public static class WorldScene
 		photoFrame.GetComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f, 0f);
 
 		// Tutorial objects: the world arrow, the UI pointer, two hints, the text and the counter
-		GameObject tutorialArrow = Make.SpriteObj("Tutorial Arrow", null, 1f, 1f, null, false).gameObject;
+		GameObject tutorialArrow = Make.SpriteObj("Tutorial Arrow", null, 1f, 1f, "Tutorial", false).gameObject;	// tagged for `show`
 		GameObject tutorialPointer = Make.Image("Tutorial Pointer", null, false).gameObject;
 		tutorialPointer.AddComponent<RectTransform>();
-		GameObject thirdHint = Make.SpriteObj("Tutorial Hint 1", null, 1f, 1f, null, world == 1).gameObject;
+		GameObject thirdHint = Make.SpriteObj("Tutorial Hint 1", null, 1f, 1f, "Tutorial", world == 1).gameObject;
 		thirdHint.transform.position = new Vector3(-3f, 8f, -3f);
-		GameObject fourthHint = Make.SpriteObj("Tutorial Hint 2", null, 1f, 1f, null, world == 1).gameObject;
+		GameObject fourthHint = Make.SpriteObj("Tutorial Hint 2", null, 1f, 1f, "Tutorial", world == 1).gameObject;
 		fourthHint.transform.position = new Vector3(3f, 8f, -3f);
 		Text tutorialText = Make.Text("Tutorial Text", null, "", false);
 		GameObject tutorialCounter = Make.Image("Tutorial Counter", null, false).gameObject;
@@ -207,10 +207,22 @@ public static class WorldScene
 			chapterButton.unloadedColor = new Color(0.5f, 0.5f, 0.5f);
 		}
 
+		// Debug and legacy buttons: freeze the active blocks (blackened or not), choose the half block; square on any screen
+		GameObject[] debugButtons = { Gui("Test Button", null, new Vector3(0.75f, 0.2f, 0f)).gameObject, Gui("Instant Lightning Button", null, new Vector3(0.82f, 0.2f, 0f)).gameObject, Gui("Basic Block Button", null, new Vector3(0.89f, 0.2f, 0f)).gameObject };
+		debugButtons[0].AddComponent<TestButton>();
+		debugButtons[1].AddComponent<InstantLightningScript>();
+		debugButtons[2].AddComponent<BasicBuildingBlockButton>().blockPrefab = Prefabs.ForButton("Half Block Button");
+		foreach (GameObject debugButton in debugButtons)
+		{
+			debugButton.AddComponent<ResizableGUIObject>().desiredAspectRatio = new Vector2(0.05f, 0.05f);
+		}
+
 		// The colour field of the colour picker (opened by its button)
-		GUITexture colorSpaceBackground = Gui("Color Space Background", null, new Vector3(0.75f, 0.5f, -1f), false);
+		GUITexture colorSpaceBackground = Gui("Color Space Background", null, new Vector3(0.75f, 0.5f, -1f));
 		colorSpaceBackground.transform.localScale = new Vector3(0.24f, 0.4f, 1f);
-		GUITexture colorField = Gui("Color Space", null, new Vector3(0.75f, 0.5f, 0f), false);
+		colorSpaceBackground.gameObject.SetActive(false);
+		GUITexture colorField = Gui("Color Space", null, new Vector3(0.75f, 0.5f, 0f));
+		colorField.gameObject.SetActive(false);
 		colorField.transform.localScale = new Vector3(0.2f, 0.35f, 1f);
 		colorField.texture = ColorField();
 
@@ -334,11 +346,11 @@ public static class WorldScene
 			GUITexture display = Gui("Chosen Color", texture.transform, menu.transform.position + new Vector3(0f, 0f, -0.5f));
 			display.transform.localScale = new Vector3(0.5f, 0.5f, 1f);
 			display.gameObject.AddComponent<GUIText>();
-			Make.GuiText("Text", texture.transform, menu.transform.position).enabled = false;
+			Make.GuiText(name.Replace("Button", "Count"), texture.transform, menu.transform.position).enabled = false;
 		}
 		else
 		{
-			Make.GuiText("Text", texture.transform, menu.transform.position);
+			Make.GuiText(name.Replace("Button", "Count"), texture.transform, menu.transform.position);
 		}
 		if (System.Array.IndexOf(tutorialButtons, name) >= 0)
 		{

@@ -26,8 +26,6 @@ namespace UnityEngine
 
 		public static bool isEditor { get { return false; } }
 
-		public static bool isMobilePlatform { get { return false; } }
-
 		public static void OpenURL(string url) { Console.WriteLine("OpenURL: " + url); }
 
 		public static void Quit() { Engine.quitRequested = true; }

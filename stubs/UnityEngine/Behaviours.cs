@@ -13,8 +13,6 @@ namespace UnityEngine
 		internal bool started;
 		internal bool enabledState;   // OnEnable delivered, OnDisable not yet
 
-		public bool useGUILayout = true;
-
 		public static void print(object message) { Debug.Log(message); }
 
 		public Coroutine StartCoroutine(IEnumerator routine)
@@ -31,20 +29,9 @@ namespace UnityEngine
 			return Runtime.StartCoroutine(this, routine);
 		}
 
-		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-
-		public Coroutine StartCoroutine(string methodName, object value)
-		{
-			MethodInfo m = Messages.Find(GetType(), methodName, value == null ? 0 : 1);
-			object result = m.Invoke(this, value == null ? null : new[] { value });
-			return StartCoroutine((IEnumerator)result);
-		}
-
 		public void StopCoroutine(Coroutine routine) { Runtime.StopCoroutines(this, c => c == routine); }
 
 		public void StopCoroutine(IEnumerator routine) { Runtime.StopCoroutines(this, c => c.routine == routine); }
-
-		public void StopCoroutine(string methodName) { Runtime.StopCoroutines(this, c => c.methodName == methodName); }
 
 		public void StopAllCoroutines() { Runtime.StopCoroutines(this, c => true); }
 
@@ -137,7 +124,6 @@ namespace UnityEngine
 
 		internal MonoBehaviour owner;
 		internal IEnumerator routine;
-		internal string methodName;
 		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		internal Wait wait;
 		internal int frame;
@@ -153,7 +139,6 @@ namespace UnityEngine
 
 		public WWW(string url)
 		{
-			this.url = url;
 			string path = url;
 			if (path.StartsWith("file://"))
 			{
@@ -174,12 +159,9 @@ namespace UnityEngine
 			}
 		}
 
-		public string url { get; private set; }
 		public bool isDone { get { return true; } }
-		public float progress { get { return 1f; } }
 		public string error { get; private set; }
 		public byte[] bytes { get { return data; } }
-		public string text { get { return System.Text.Encoding.UTF8.GetString(data); } }
 
 		public Texture2D texture
 		{

@@ -20,7 +20,7 @@ namespace UnityEngine
 					cachedMain = null;
 					foreach (GameObject go in Runtime.LiveObjects())
 					{
-						if (go.CompareTag("MainCamera") && go.activeInHierarchy)
+						if (go.tag == "MainCamera" && go.activeInHierarchy)
 						{
 							Camera c = go.GetComponent<Camera>();
 							if (c != null && c.enabled)
@@ -41,11 +41,6 @@ namespace UnityEngine
 			get { return aspectValue > 0f ? aspectValue : (float)Screen.width / Screen.height; }
 			set { aspectValue = value; }
 		}
-
-		public void ResetAspect() { aspectValue = -1f; }
-
-		public int pixelWidth { get { return Screen.width; } }
-		public int pixelHeight { get { return Screen.height; } }
 
 		float HalfHeight { get { return orthographicSize; } }
 		float HalfWidth { get { return orthographicSize * aspect; } }

@@ -462,12 +462,6 @@ namespace UnityEngine
 			lastHit[channel] = hit;
 		}
 
-		// The GUITexture first, else the 2D collider under a screen point
-		internal static GameObject HitTest(Vector3 screenPoint)
-		{
-			return HitGui(screenPoint) ?? HitCollider(screenPoint);
-		}
-
 		// The enabled GUITexture under the pointer; the highest z wins
 		static GameObject HitGui(Vector3 screenPoint)
 		{
@@ -538,19 +532,10 @@ namespace UnityEngine
 			Coroutine c = new Coroutine();
 			c.owner = owner;
 			c.routine = routine;
-			c.methodName = MethodNameOf(routine);
 			c.stack.Push(routine);
 			coroutines.Add(c);
 			Step(c);
 			return c;
-		}
-
-		// The compiler names an iterator class "<Method>d__N"
-		static string MethodNameOf(IEnumerator routine)
-		{
-			string n = routine.GetType().Name;
-			int end = n.IndexOf('>');
-			return n.StartsWith("<") && end > 0 ? n.Substring(1, end - 1) : n;
 		}
 
 		internal static void StopCoroutines(MonoBehaviour owner, Predicate<Coroutine> which)
@@ -612,6 +597,7 @@ namespace UnityEngine
 					if (c.stack.Count == 0)
 					{
 						c.done = true;
+						ResumeWaitingOn(c);
 					}
 					continue;
 				}
@@ -646,6 +632,18 @@ namespace UnityEngine
 					c.wait = Coroutine.Wait.Frame;
 				}
 				return;
+			}
+		}
+
+		// Whoever yielded this coroutine goes on at once, as in Unity
+		static void ResumeWaitingOn(Coroutine finished)
+		{
+			foreach (Coroutine c in coroutines.ToArray())
+			{
+				if (!c.done && c.wait == Coroutine.Wait.Routine && ReferenceEquals(c.other, finished))
+				{
+					Step(c);
+				}
 			}
 		}
 

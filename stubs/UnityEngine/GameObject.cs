@@ -54,8 +54,6 @@ namespace UnityEngine
 			}
 		}
 
-		public bool CompareTag(string tag) { return tagValue == tag; }
-
 		public bool activeSelf { get { return activeSelfFlag; } }
 
 		public bool activeInHierarchy
@@ -157,24 +155,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public T[] GetComponents<T>()
-		{
-			List<T> found = new List<T>();
-			foreach (Component c in components)
-			{
-				if (c is T t)
-				{
-					found.Add(t);
-				}
-			}
-			return found.ToArray();
-		}
-
-		public Component[] GetComponents(Type type)
-		{
-			return components.FindAll(c => type.IsInstanceOfType(c)).ToArray();
-		}
-
 		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
 
 		public T GetComponentInChildren<T>(bool includeInactive)
@@ -203,13 +183,6 @@ namespace UnityEngine
 				result[i] = (T)(object)found[i];
 			}
 			return result;
-		}
-
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
-		{
-			List<Component> found = new List<Component>();
-			Collect(type, includeInactive, found, false);
-			return found.ToArray();
 		}
 
 		// depth first: this object, then each child in order
@@ -256,19 +229,6 @@ namespace UnityEngine
 				}
 			}
 			return null;
-		}
-
-		public T[] GetComponentsInParent<T>(bool includeInactive = false)
-		{
-			List<T> found = new List<T>();
-			for (Transform t = transformComponent; !ReferenceEquals(t, null); t = t.parentTransform)
-			{
-				if (includeInactive || t.gameObject.activeInHierarchy)
-				{
-					found.AddRange(t.gameObject.GetComponents<T>());
-				}
-			}
-			return found.ToArray();
 		}
 
 		// ---- finding ----
@@ -321,7 +281,6 @@ namespace UnityEngine
 			return found.Length > 0 ? found[0] : null;
 		}
 
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
 	}
 
 	public class Component : Object
@@ -369,18 +328,14 @@ namespace UnityEngine
 			set { owner.name = value; }
 		}
 
-		public bool CompareTag(string tag) { return owner.CompareTag(tag); }
-
 		public T GetComponent<T>() { return owner.GetComponent<T>(); }
 		public Component GetComponent(Type type) { return owner.GetComponent(type); }
-		public T[] GetComponents<T>() { return owner.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() { return owner.GetComponentInChildren<T>(); }
 		public T GetComponentInChildren<T>(bool includeInactive) { return owner.GetComponentInChildren<T>(includeInactive); }
 		public Component GetComponentInChildren(Type type) { return owner.GetComponentInChildren(type); }
 		public T[] GetComponentsInChildren<T>() { return owner.GetComponentsInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return owner.GetComponentsInChildren<T>(includeInactive); }
 		public T GetComponentInParent<T>() { return owner.GetComponentInParent<T>(); }
-		public T[] GetComponentsInParent<T>(bool includeInactive = false) { return owner.GetComponentsInParent<T>(includeInactive); }
 	}
 
 	public class Behaviour : Component

@@ -1,15 +1,8 @@
-// Stand-in for the Unity engine: the legacy GUI (GUIElement, GUITexture, GUIText, GUILayer); values are held, nothing is drawn
+// Stand-in for the Unity engine: the legacy GUI (GUIElement, GUITexture, GUIText); values are held, nothing is drawn
 namespace UnityEngine
 {
 	public class GUIElement : Behaviour
 	{
-		public virtual Rect GetScreenRect() { return new Rect(0f, 0f, 0f, 0f); }
-
-		public Rect GetScreenRect(Camera camera) { return GetScreenRect(); }
-
-		public bool HitTest(Vector3 screenPosition) { return enabled && GetScreenRect().Contains(screenPosition); }
-
-		public bool HitTest(Vector3 screenPosition, Camera camera) { return HitTest(screenPosition); }
 	}
 
 	public class GUITexture : GUIElement
@@ -19,7 +12,7 @@ namespace UnityEngine
 		public Rect pixelInset;
 
 		// viewport position of the transform, plus the scale times the screen, plus the pixel inset
-		public override Rect GetScreenRect()
+		public Rect GetScreenRect()
 		{
 			Vector3 p = transform.position;
 			Vector3 s = transform.lossyScale;
@@ -32,17 +25,5 @@ namespace UnityEngine
 	{
 		public string text = "";
 		public Color color = Color.white;
-		public int fontSize;
-		public Vector2 pixelOffset;
-	}
-
-	// Answers the GUITexture under a screen point, as the runtime's hit test does
-	public class GUILayer : Behaviour
-	{
-		public GUIElement HitTest(Vector3 screenPosition)
-		{
-			GameObject hit = Runtime.HitTest(screenPosition);
-			return hit == null ? null : hit.GetComponent<GUITexture>();
-		}
 	}
 }

@@ -17,12 +17,7 @@ namespace UnityEngine
 
 		// inside FixedUpdate: the fixed step, as in Unity
 		public static float deltaTime { get { return Runtime.inFixedStep ? fixedDeltaTime : Engine.frameTime * scale; } }
-		public static float unscaledDeltaTime { get { return Engine.frameTime; } }
 		public static float time { get { return (float)(Runtime.inFixedStep ? Runtime.fixedTime : Runtime.time); } }
-		public static float fixedTime { get { return (float)Runtime.fixedTime; } }
-		public static float unscaledTime { get { return (float)Runtime.unscaledTime; } }
-		public static float realtimeSinceStartup { get { return (float)Runtime.unscaledTime; } }
-		public static int frameCount { get { return Runtime.frameCount; } }
 	}
 
 	public static class Input
@@ -35,18 +30,13 @@ namespace UnityEngine
 		public static bool GetMouseButtonUp(int button) { return button == 0 && Runtime.mouseUp; }
 
 		public static bool GetKeyDown(KeyCode key) { return Runtime.frameKeys.Contains(key); }
-		public static bool GetKey(KeyCode key) { return Runtime.frameKeys.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return false; }
 
-		public static bool anyKeyDown { get { return Runtime.frameKeys.Count > 0 || Runtime.mouseDown; } }
 
 		public static float GetAxis(string axisName) { return axisName == "Mouse ScrollWheel" ? Runtime.frameScroll : 0f; }
 
 		public static int touchCount { get { return Runtime.frameTouches.Length; } }
 		public static Touch GetTouch(int index) { return Runtime.frameTouches[index]; }
 		public static Touch[] touches { get { return (Touch[])Runtime.frameTouches.Clone(); } }
-		public static bool touchSupported { get { return false; } }
-		public static bool multiTouchEnabled { get; set; } = true;
 	}
 
 	public static class Screen
@@ -54,6 +44,5 @@ namespace UnityEngine
 		public static int width { get { return 1280; } }
 		public static int height { get { return 720; } }
 		public static bool fullScreen { get; set; }
-		public static float dpi { get { return 96f; } }
 	}
 }

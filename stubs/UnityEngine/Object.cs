@@ -20,8 +20,6 @@ namespace UnityEngine
 			set { objectName = value; }
 		}
 
-		public int GetInstanceID() { return id; }
-
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
 		// Unity's fake null: a destroyed object equals null
@@ -110,17 +108,6 @@ namespace UnityEngine
 			Runtime.ScheduleDestroy(obj, t);
 		}
 
-		public static void DestroyImmediate(Object obj) { DestroyImmediate(obj, false); }
-
-		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
-		{
-			if (obj == null)
-			{
-				return;
-			}
-			Runtime.DestroyNow(obj);
-		}
-
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject go = target as GameObject;
@@ -132,36 +119,6 @@ namespace UnityEngine
 			{
 				go.transform.root.gameObject.persistent = true;
 			}
-		}
-
-		public static T FindObjectOfType<T>() where T : Object
-		{
-			T[] all = FindObjectsOfType<T>();
-			return all.Length > 0 ? all[0] : null;
-		}
-
-		public static T[] FindObjectsOfType<T>() where T : Object
-		{
-			List<T> found = new List<T>();
-			foreach (GameObject go in Runtime.LiveObjects())
-			{
-				if (!go.activeInHierarchy)
-				{
-					continue;
-				}
-				if (go is T g)
-				{
-					found.Add(g);
-				}
-				foreach (Component c in go.components)
-				{
-					if (c is T t && !c.destroyed)
-					{
-						found.Add(t);
-					}
-				}
-			}
-			return found.ToArray();
 		}
 
 		internal Object ShallowCopy()

@@ -2,36 +2,16 @@
 // Colliders give bounds for the trigger checks and the mouse hit test of the runtime.
 namespace UnityEngine
 {
-	public enum ForceMode2D
-	{
-		Force,
-		Impulse,
-	}
-
 	public class Rigidbody2D : Component
 	{
 		Vector2 force;
 
 		public Vector2 velocity;
-		public float angularVelocity;
 		public bool isKinematic;
 		public bool freezeRotation;
 		public float mass = 1f;
-		public float gravityScale = 1f;
 
-		public void AddForce(Vector2 force) { AddForce(force, ForceMode2D.Force); }
-
-		public void AddForce(Vector2 force, ForceMode2D mode)
-		{
-			if (mode == ForceMode2D.Impulse)
-			{
-				velocity += force / mass;
-			}
-			else
-			{
-				this.force += force;
-			}
-		}
+		public void AddForce(Vector2 force) { this.force += force; }
 
 		// One fixed step: forces (dynamic bodies only), then the move
 		internal void Step(float dt)
@@ -44,10 +24,6 @@ namespace UnityEngine
 			if (velocity.x != 0f || velocity.y != 0f)
 			{
 				transform.position += (Vector3)(velocity * dt);
-			}
-			if (angularVelocity != 0f && !freezeRotation)
-			{
-				transform.Rotate(0f, 0f, angularVelocity * dt);
 			}
 		}
 	}
@@ -94,17 +70,11 @@ namespace UnityEngine
 			Vector3 scale = transform.lossyScale;
 			return transform.position + new Vector3(offset.x * scale.x, offset.y * scale.y, 0f);
 		}
-
-		public bool OverlapPoint(Vector2 point)
-		{
-			Bounds b = bounds;
-			return point.x >= b.min.x && point.x <= b.max.x && point.y >= b.min.y && point.y <= b.max.y;
-		}
 	}
 
 	public class BoxCollider2D : Collider2D
 	{
-		public Vector2 size = Vector2.one;
+		public Vector2 size = new Vector2(1f, 1f);
 
 		public override Bounds bounds
 		{
@@ -118,7 +88,6 @@ namespace UnityEngine
 
 	public class CircleCollider2D : Collider2D
 	{
-		public float radius = 0.5f;
 	}
 
 	public class PolygonCollider2D : Collider2D

@@ -56,10 +56,8 @@ namespace UnityEngine
 			return result;
 		}
 
-		public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
-
 		// Every asset in the folder (and below it), sorted by name
-		public static Object[] LoadAll(string path, Type systemTypeInstance)
+		static Object[] LoadAll(string path, Type systemTypeInstance)
 		{
 			string prefix = Normalize(path);
 			prefix = prefix.Length == 0 ? "" : prefix + "/";

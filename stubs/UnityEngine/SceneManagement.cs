@@ -3,8 +3,6 @@ namespace UnityEngine
 {
 	public class AsyncOperation : YieldInstruction
 	{
-		public bool isDone { get { return true; } }
-		public float progress { get { return 1f; } }
 	}
 }
 
@@ -19,8 +17,6 @@ namespace UnityEngine.SceneManagement
 	public struct Scene
 	{
 		public int buildIndex { get; internal set; }
-		public string name { get { return "Scene" + buildIndex; } }
-		public bool isLoaded { get { return true; } }
 	}
 
 	public static class SceneManager

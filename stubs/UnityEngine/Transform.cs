@@ -4,12 +4,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum Space
-	{
-		World,
-		Self,
-	}
-
 	public class Transform : Component, IEnumerable
 	{
 		internal Transform parentTransform;
@@ -48,27 +42,11 @@ namespace UnityEngine
 			set { localRotationValue = ReferenceEquals(parentTransform, null) ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
 		}
 
-		public Vector3 eulerAngles
-		{
-			get { return rotation.eulerAngles; }
-			set { rotation = Quaternion.Euler(value); }
-		}
-
-		public Vector3 localEulerAngles
-		{
-			get { return localRotationValue.eulerAngles; }
-			set { localRotationValue = Quaternion.Euler(value); }
-		}
-
 		// World scale, rotation left aside
 		public Vector3 lossyScale
 		{
 			get { return ReferenceEquals(parentTransform, null) ? localScaleValue : Vector3.Scale(parentTransform.lossyScale, localScaleValue); }
 		}
-
-		public Vector3 right { get { return rotation * Vector3.right; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
-		public Vector3 forward { get { return rotation * Vector3.forward; } }
 
 		public Vector3 TransformPoint(Vector3 point)
 		{
@@ -82,10 +60,6 @@ namespace UnityEngine
 			p = Quaternion.Inverse(localRotationValue) * (p - localPositionValue);
 			return new Vector3(Divide(p.x, localScaleValue.x), Divide(p.y, localScaleValue.y), Divide(p.z, localScaleValue.z));
 		}
-
-		public Vector3 TransformDirection(Vector3 direction) { return rotation * direction; }
-
-		public Vector3 InverseTransformDirection(Vector3 direction) { return Quaternion.Inverse(rotation) * direction; }
 
 		static float Divide(float a, float b) { return b == 0f ? 0f : a / b; }
 
@@ -145,47 +119,6 @@ namespace UnityEngine
 
 		public Transform GetChild(int index) { return children[index]; }
 
-		public int GetSiblingIndex()
-		{
-			return ReferenceEquals(parentTransform, null) ? 0 : parentTransform.children.IndexOf(this);
-		}
-
-		public bool IsChildOf(Transform parent)
-		{
-			for (Transform t = this; !ReferenceEquals(t, null); t = t.parentTransform)
-			{
-				if (ReferenceEquals(t, parent))
-				{
-					return true;
-				}
-			}
-			return false;
-		}
-
-		// A child by name, or a path "A/B" below this transform
-		public Transform Find(string name)
-		{
-			Transform t = this;
-			foreach (string part in name.Split('/'))
-			{
-				Transform next = null;
-				foreach (Transform child in t.children)
-				{
-					if (child.gameObject.name == part)
-					{
-						next = child;
-						break;
-					}
-				}
-				if (ReferenceEquals(next, null))
-				{
-					return null;
-				}
-				t = next;
-			}
-			return t;
-		}
-
 		// Walks the children by index, as Unity does
 		public IEnumerator GetEnumerator()
 		{
@@ -195,33 +128,14 @@ namespace UnityEngine
 			}
 		}
 
-		// ---- moving ----
+		// ---- moving (in the object's own axes) ----
 
-		public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
+		public void Translate(Vector3 translation) { position += rotation * translation; }
 
-		public void Translate(Vector3 translation, Space relativeTo)
+		public void Rotate(float xAngle, float yAngle, float zAngle)
 		{
-			position += relativeTo == Space.Self ? rotation * translation : translation;
+			localRotationValue = localRotationValue * Quaternion.Euler(xAngle, yAngle, zAngle);
 		}
-
-		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z), Space.Self); }
-
-		public void Rotate(Vector3 eulers) { Rotate(eulers, Space.Self); }
-
-		public void Rotate(Vector3 eulers, Space relativeTo)
-		{
-			Quaternion q = Quaternion.Euler(eulers);
-			if (relativeTo == Space.Self)
-			{
-				localRotationValue = localRotationValue * q;
-			}
-			else
-			{
-				rotation = q * rotation;
-			}
-		}
-
-		public void Rotate(float xAngle, float yAngle, float zAngle) { Rotate(new Vector3(xAngle, yAngle, zAngle), Space.Self); }
 	}
 
 	// UI placement values are held, not laid out
@@ -230,7 +144,5 @@ namespace UnityEngine
 		public Vector2 anchoredPosition;
 		public Vector2 anchorMin = new Vector2(0.5f, 0.5f);
 		public Vector2 anchorMax = new Vector2(0.5f, 0.5f);
-		public Vector2 sizeDelta = new Vector2(100f, 100f);
-		public Vector2 pivot = new Vector2(0.5f, 0.5f);
 	}
 }

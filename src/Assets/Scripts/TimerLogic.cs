@@ -4545,6 +4545,7 @@ public class TimerLogic : MonoBehaviour {
 
     public void ActivateNewTutorialStep()
     {
+        gameObject.GetComponent<ObjectCreationLogic>().blockSpawningIndefinitely = false; //each tutorial step lets the player spawn and delete again
         if(currentTutorialStep == 0)
         {
 			currentTutorialStep++;
