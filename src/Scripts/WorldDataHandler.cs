@@ -350,8 +350,8 @@ public class WorldDataHandler : MonoBehaviour {
 			}
 			CryptoStream decryptionStream = new CryptoStream(fileStream, decryptor, CryptoStreamMode.Read); 
 			gameData = (PersistentData)binaryFormatter.Deserialize(decryptionStream);
+			decryptionStream.Close(); // before its file: .NET flushes the file on closing
 			fileStream.Close();
-			decryptionStream.Close();
 		}
 		return gameData;
 	}

@@ -809,6 +809,14 @@ namespace UnityEngine
 
 		internal static void Reset()
 		{
+			// as on quit: the scene's behaviours get OnDisable and OnDestroy
+			foreach (GameObject go in LiveObjects())
+			{
+				if (!go.destroyed && ReferenceEquals(go.transform.parentTransform, null))
+				{
+					DestroyNow(go);
+				}
+			}
 			foreach (GameObject go in objects.ToArray())
 			{
 				Forget(go);

@@ -244,6 +244,8 @@ namespace UnityEngine
 	{
 		static System.Random generator = new System.Random();
 
+		public static void InitState(int seed) { generator = new System.Random(seed); }
+
 		// max exclusive; returns min when max <= min
 		public static int Range(int min, int max) { return max <= min ? min : generator.Next(min, max); }
 

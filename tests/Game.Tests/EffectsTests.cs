@@ -94,8 +94,7 @@ public class EffectsTests
 		Chartboost.testAdReady = true;
 		try
 		{
-			Player.Run("click Try Again Button");
-			Run("wait 1");
+			Run("click Try Again Button", "wait 1");
 		}
 		finally
 		{
@@ -105,7 +104,10 @@ public class EffectsTests
 		Assert.Equal(1, displayed);
 		Assert.Null(GameObject.Find("Stage Failed Menu"));
 		Assert.Equal(1f, Time.timeScale);
-		Run("click Master Menu Button");
+		if (!Find<MasterMenuButton>("Master Menu Button").mainMenuDisplayed)
+		{
+			Run("click Master Menu Button");
+		}
 		Assert.True(Find<GUITexture>("Play Button").enabled);
 	}
 
@@ -234,7 +236,7 @@ public class EffectsTests
 	}
 
 	[Fact]
-	public void W17_CloudsAnimationsGuiScaleAndLightningRun()
+	public void W17_CloudsAnimationsGuiScaleParallaxAndLightningRun()
 	{
 		Start();
 		float cloudsX = GameObject.Find("Clouds").transform.position.x;
@@ -243,6 +245,10 @@ public class EffectsTests
 		float speed = Find<Animator>("Waving Flag").speed;
 		Assert.InRange(speed, 0.9f, 1.1f);
 		Assert.Equal(0.05f * 1280f / 720f, GameObject.Find("Test Button").transform.localScale.y, 4);
+		Transform hills = GameObject.Find("Parallax Background").transform.GetChild(1);
+		float hillsX = hills.position.x;
+		Run("drag 800 400 400 400");
+		Assert.InRange(hills.position.x - hillsX, 0.1f, Camera.main.transform.position.x + 236f - 0.1f);	// parallax: slower than the camera
 
 		BuildToLine();
 		Run("click Play Button", "wait 2");

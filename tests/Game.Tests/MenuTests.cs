@@ -1,23 +1,26 @@
 using System.Globalization;
 using System.IO;
+using System.Linq;
+using System.Text;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Worlds 1 and 2, the in-game menus, savegames and chapters: jobs W9 to W11 as a player types them, then the rules they rest on
+// Worlds 1 and 2: the in-game menus, savegames and chapters (jobs W9 to W11) as a player types them,
+// then what they rest on: the menu chain after a menu closes, the save-then-load round trip of a tower
 public class MenuTests
 {
 	static WorldDataHandler World { get { return WorldDataHandler.worldDataHandler; } }
 
 	static TimerLogic Timer { get { return GameObject.Find("Scripts").GetComponent<TimerLogic>(); } }
 
-	static InGameMenuLogic Menus { get { return GameObject.Find("Scripts").GetComponent<InGameMenuLogic>(); } }
-
 	static ConsistentDataHandler Data { get { return ConsistentDataHandler.consistentDataHandler; } }
 
 	static bool Shown(string name) { return GameObject.Find(name) != null; }
 
 	static string TextOf(string name) { return GameObject.Find(name).GetComponent<Text>().text; }
+
+	static string Picture(string name) { return GameObject.Find(name).GetComponent<RawImage>().texture.name; }
 
 	static GameObject[] Blocks(string tag = "Active Building Block") { return GameObject.FindGameObjectsWithTag(tag); }
 
@@ -30,7 +33,7 @@ public class MenuTests
 		}
 	}
 
-	// World 1 (scene 2) or 2 (scene 3), the tutorial skipped in world 1
+	// A first start of world 1 (scene 2, the tutorial skipped) or world 2 (scene 3)
 	static void Start(int scene = 2)
 	{
 		Play.Fresh();
@@ -47,10 +50,10 @@ public class MenuTests
 		Run(string.Format(CultureInfo.InvariantCulture, "tap {0} {1}", p.x, p.y));
 	}
 
-	// Standard blocks: on each bonus item and up to the line (reach), or one low block
+	// Standard blocks on each bonus item and one touching the line (reach), or one low block
 	static void Build(bool reach)
 	{
-		if (!Shown("Standard Button"))
+		if (!Shown("Standard Button") || !GameObject.Find("Standard Button").GetComponent<GUITexture>().enabled)
 		{
 			Run("click Master Menu Button", "click Menu Button", "wait 0.5");
 		}
@@ -62,12 +65,30 @@ public class MenuTests
 		}
 		foreach (GameObject item in GameObject.FindGameObjectsWithTag("Bonus Item"))
 		{
-			Tap(item.transform.position);
+			Vector3 at = item.transform.position;
+			if (!Blocks().Any(b => Mathf.Abs(b.transform.position.x - at.x) < 0.9f && Mathf.Abs(b.transform.position.y - at.y) < 0.9f))
+			{
+				Tap(at);	// not on a block placed already (a tap on it would delete it)
+			}
 		}
 		Tap(Timer.GetStageBorderPosition() + new Vector3(6f, 0f, 0f));
 	}
 
-	// Continue from the cleared menu, closing the information screens that follow
+	// Build, Play, and the stage cleared (reach) or failed menu
+	static void PlayStage(bool reach)
+	{
+		Build(reach);
+		Run("click Play Button", "wait 8");
+		Assert.True(Shown(reach ? "Stage Cleared Menu" : "Stage Failed Menu"));
+	}
+
+	// The stage failed again after a retry (the last simulation ends 1.5 s after its menu closes)
+	static void FailAgain()
+	{
+		Run("click Try Again Button", "wait 2", "click Master Menu Button", "click Play Button", "wait 8");
+	}
+
+	// Continue from the cleared menu and close the information screens that follow
 	static void Continue()
 	{
 		Run("click Continue Button");
@@ -82,16 +103,8 @@ public class MenuTests
 		}
 	}
 
-	// Build, Play, and wait for the stage cleared (reach) or failed menu
-	static void PlayStage(bool reach)
-	{
-		Build(reach);
-		Run("click Play Button", "wait 8");
-		Assert.True(Shown(reach ? "Stage Cleared Menu" : "Stage Failed Menu"));
-	}
-
 	[Fact]
-	public void W9_EscapePausesAndResumes()
+	public void W9_EscapeAndMenuKeyPauseResumeAndLeave()
 	{
 		Play.Fresh();
 		Player.Start(2);
@@ -118,7 +131,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void W9_ResetLevelAndResetWorld()
+	public void ResetLevelGoesBackToTheLevelStartAndResetWorldToTheTutorial()
 	{
 		Start();
 		Build(false);
@@ -138,7 +151,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void W9_ClearedMenuPointsInfoLookAndNextScreens()
+	public void ClearedMenuShowsPointsInfoAndLookModeThenTheNextScreens()
 	{
 		Start();
 		PlayStage(true);
@@ -156,7 +169,7 @@ public class MenuTests
 		Assert.True(Shown("Stage Cleared Background"));
 		Assert.Equal("Look", TextOf("Look Button Text"));
 
-		// World 1 after stage 1: the bonus item screen, then the symbol screen
+		// World 1 after stage 1: the bonus item screen, then the symbol screen, then the game
 		Run("click Continue Button");
 		Assert.True(Shown("Bonus Item Screen"));
 		Run("click Close Button");
@@ -167,17 +180,17 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void W9_FailedMenuRetryTipsAndExamples()
+	public void FailedMenuRetriesFromPlayAndOpensTipsAndExamples()
 	{
 		Start();
 		PlayStage(false);
 		Assert.Equal("energy missing!", TextOf("Failure Reason"));
+		Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "gameData3World1.dat")));
 		GameObject before = Blocks()[0];
 		Run("click Try Again Button", "wait 0.5");
 		Assert.False(Shown("Stage Failed Menu"));
-		Assert.True(before == null);
-		Assert.Single(Blocks());
-		Assert.Equal(before.transform.position, Blocks()[0].transform.position);
+		Assert.True(before == null);	// rebuilt from slot 3
+		Assert.Equal(before.transform.position, Assert.Single(Blocks()).transform.position);
 
 		Run("wait 1.5", "click Master Menu Button", "click Play Button", "wait 8", "click Tips Button");
 		Assert.True(Shown("Tips Menu"));
@@ -189,42 +202,44 @@ public class MenuTests
 		Run("click Try Again Button");
 		Assert.True(Shown("Stage Failed Menu"));
 
+		// 29 example pages, wrapping both ways; closing goes back to the failed menu
 		Run("click Examples Button");
-		Assert.True(Shown("Example Menu"));
-		Assert.Equal("Example1", GameObject.Find("Example Picture").GetComponent<RawImage>().texture.name);
-		string first = TextOf("Example Text");
+		Assert.Equal("Example1", Picture("Example Picture"));
 		Run("click Next Example Button");
-		Assert.Equal("Example2", GameObject.Find("Example Picture").GetComponent<RawImage>().texture.name);
+		Assert.Equal("Example2", Picture("Example Picture"));
 		Run("click Previous Example Button", "click Previous Example Button");
-		Assert.Equal("Example29", GameObject.Find("Example Picture").GetComponent<RawImage>().texture.name);
-		for (int i = 0; i < 28; i++)
+		Assert.Equal("Example29", Picture("Example Picture"));
+		string last = TextOf("Example Text");
+		for (int i = 0; i < 29; i++)
 		{
 			Run("click Next Example Button");
 		}
-		Assert.Equal("Example28", GameObject.Find("Example Picture").GetComponent<RawImage>().texture.name);
+		Assert.Equal("Example29", Picture("Example Picture"));
+		Assert.Equal(last, TextOf("Example Text"));
 		Run("click Close Button");
 		Assert.True(Shown("Stage Failed Menu"));
 	}
 
 	[Fact]
-	public void W9_ThirdFailureInWorld1OpensTheTips()
+	public void ThirdFailureInWorld1OpensTheTips()
 	{
 		Start();
 		PlayStage(false);
-		Run("click Try Again Button", "wait 2", "click Master Menu Button", "click Play Button", "wait 8");
+		FailAgain();
 		Assert.False(Shown("Tips Menu"));
-		Run("click Try Again Button", "wait 2", "click Master Menu Button", "click Play Button", "wait 8");
+		FailAgain();
 		Assert.True(Shown("Tips Menu"));
+		Assert.False(Shown("Previous Tip Button"));
 		Assert.Equal(3, Data.globalMultiPurposeStorage[4]);
 		Run("click Try Again Button");
 		Assert.True(Shown("Stage Failed Menu"));
 	}
 
 	[Fact]
-	public void W9_RatingQuestionsAfterStage14()
+	public void RatingQuestionsComeAfterStage15()
 	{
 		Start();
-		World.currentStage = 14;
+		World.currentStage = 14;	// as if 13 stages were cleared
 		PlayStage(true);
 		Run("click Continue Button");
 		Assert.True(Shown("Rating Menu"));
@@ -237,10 +252,10 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void W9_TutorialCompletedMenu()
+	public void TutorialCompletedMenuFollowsTheLastTutorialStage()
 	{
 		Start();
-		World.currentStage = 3;
+		World.currentStage = 3;	// as PlayButton leaves it on the tutorial's last stage
 		Timer.useTutorialClosingSequence = true;
 		PlayStage(true);
 		Assert.False(GameObject.Find("Continue Button").GetComponent<Button>().interactable);
@@ -252,6 +267,7 @@ public class MenuTests
 		Assert.True(Shown("Tutorial Completed Menu"));
 		Run("click Continue Button");
 		Assert.False(Shown("Tutorial Completed Menu"));
+		Assert.False(Timer.useTutorialClosingSequence);
 	}
 
 	[Fact]
@@ -263,8 +279,7 @@ public class MenuTests
 		Assert.True(Shown("Savegame Menu"));
 		Run("click Save Slot 1");
 		string file = Path.Combine(Application.persistentDataPath, "gameData4World1.dat");
-		Assert.True(File.Exists(file));
-		Assert.NotEqual(0, File.ReadAllBytes(file)[0]);	// encrypted, not a BinaryFormatter header
+		Assert.DoesNotContain("PersistentData", Encoding.ASCII.GetString(File.ReadAllBytes(file)));	// encrypted
 		string label = System.DateTime.Now.ToString("dd.MM.yy\nHH:mm");
 		Assert.Equal(label, GameObject.Find("Save Slot 1").GetComponentInChildren<Text>().text);
 		Assert.Equal(label, Data.savegameLabelsWorld1[0]);
@@ -272,7 +287,7 @@ public class MenuTests
 
 		Tap(new Vector3(8f, 2f, 0f));
 		Assert.Equal(2, Blocks().Length);
-		Run("key Escape", "click Load Button", "click Load Slot 2");
+		Run("key Escape", "click Load Button", "click Load Slot 2");	// an empty slot: nothing happens
 		Assert.True(Shown("Loading Menu"));
 		Assert.Equal(label, GameObject.Find("Load Slot 1").GetComponentInChildren<Text>().text);
 		Run("click Load Slot 1", "wait 1");
@@ -281,7 +296,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void W10_AutosaveBringsTheLevelBack()
+	public void SavingToASlotBringsTheLevelBackOnTheNextStart()
 	{
 		Start();
 		PlayStage(true);
@@ -299,19 +314,21 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void W10_TowerAndMenuButtonsRoundTrip()
+	public void TowerAndMenuButtonStringsRoundTripThroughASlot()
 	{
 		Start(3);
 		PlayStage(true);
 		Continue();
 		Build(true);
+		ObjectCreationLogic creation = GameObject.Find("Scripts").GetComponent<ObjectCreationLogic>();
 		World.completeBuildingBlockList.Clear();
 		World.completeBuildingBlockList.AddRange(Blocks("Fixed Building Block"));
 		World.completeBuildingBlockList.AddRange(Blocks());
 		string blocks = World.BuildingBlocksToString();
-		string buttons = World.MenuButtonsToString(GameObject.Find("Scripts").GetComponent<ObjectCreationLogic>().buttonList);
+		string buttons = World.MenuButtonsToString(creation.buttonList);
 		Assert.Contains("StandardBlock(Clone),Fixed Building Block,", blocks);
-		Assert.Contains("Standard Button,", buttons);
+		Assert.Contains("StandardBlock(Clone),Active Building Block,", blocks);
+		Assert.StartsWith("Standard Button,0,0,False,True,True,", buttons);
 
 		Run("key Escape", "click Save Button", "click Save Slot 3", "click Close Button", "click Resume Button");
 		Run("key Escape", "click Reset Level Button", "wait 0.5");
@@ -322,14 +339,14 @@ public class MenuTests
 		World.completeBuildingBlockList.AddRange(Blocks("Fixed Building Block"));
 		World.completeBuildingBlockList.AddRange(Blocks());
 		Assert.Equal(blocks.Replace("(Clone)", ""), World.BuildingBlocksToString().Replace("(Clone)", ""));
-		Assert.Equal(buttons, World.MenuButtonsToString(GameObject.Find("Scripts").GetComponent<ObjectCreationLogic>().buttonList));
+		Assert.Equal(buttons, World.MenuButtonsToString(creation.buttonList));
 	}
 
 	[Fact]
-	public void W11_Stage20OpensTheChapterChoiceAndChapter2()
+	public void W11_Stage20OpensTheChapterChoiceAndTheSwitchRebuildsChapter1()
 	{
 		Start();
-		World.currentStage = 20;
+		World.currentStage = 20;	// as if 19 stages were cleared
 		PlayStage(true);
 		int chapter1Points = World.worldPoints;
 		Run("click Continue Button");
@@ -342,7 +359,6 @@ public class MenuTests
 		Assert.Equal(21, World.currentStage);
 		Assert.Empty(Blocks("Fixed Building Block"));
 
-		// Back to chapter 1: its tower is rebuilt
 		Run("key Escape", "click Switch Chapter Button");
 		Assert.True(Shown("Chapter Switch Menu"));
 		Assert.False(GameObject.Find("Chapter 3").GetComponent<Button>().interactable);

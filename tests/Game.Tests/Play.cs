@@ -12,6 +12,7 @@ public static class Play
 		string path = Path.Combine(Path.GetTempPath(), "egbert-tests", Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(path);
 		Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", path);
+		UnityEngine.Random.InitState(1);
 		return path;
 	}
 }
