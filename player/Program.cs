@@ -107,7 +107,7 @@ public static class Player
 		}
 	}
 
-	// The screen: active, enabled UI elements, the camera, and the tagged objects of the world
+	// The screen: active, enabled UI elements, the camera, and the tagged objects of the world (not the tagged HUD buttons)
 	public static string Show()
 	{
 		StringBuilder text = new StringBuilder();
@@ -153,7 +153,7 @@ public static class Player
 		}
 		foreach (GameObject gameObject in Engine.sceneObjects)
 		{
-			if (gameObject.activeInHierarchy && gameObject.tag != "Untagged")
+			if (gameObject.activeInHierarchy && gameObject.tag != "Untagged" && gameObject.GetComponent<GUITexture>() == null)
 			{
 				text.AppendLine("[" + gameObject.tag + "] " + gameObject.name + " at " + F(gameObject.transform.position));
 			}
