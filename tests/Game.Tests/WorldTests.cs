@@ -358,24 +358,40 @@ public class WorldTests
 		Assert.Equal("2", Count("Small Flag Button"));
 	}
 
+	// A tutorial block button clicked, then n blocks spawned in rows of perRow from (x, y), dx apart, 1.7 between rows
+	static void Spawn(string button, int n, int perRow, float x, float y, float dx)
+	{
+		Run("click " + button);
+		for (int i = 0; i < n; i++)
+		{
+			Tap(x + dx * (i % perRow), y + 1.7f * (i / perRow));
+		}
+	}
+
 	[Fact]
-	public void W8_TutorialStepsThroughStageOneUntilPlayUnlocks()
+	public void W8_TutorialStepsThroughStagesOneAndTwoUntilPlayUnlocks()
 	{
 		Start(1);
-		Run("click Master Menu Button", "wait 1", "click Menu Button", "wait 0.5", "click Standard Button");
-		Assert.Equal("spawn blocks until\nyou reach the line...", Find<Text>("Tutorial Text").text);
-		for (int i = 0; i < 10; i++)
-		{
-			Tap(-4f + 1.7f * (i % 5), 10f + 1.7f * (i / 5));	// two rows of basic blocks, clear of the HUD buttons
-		}
-		Run("click Half Block Button");
-		Assert.Equal("stabilize your tower\nwith short blocks...", Find<Text>("Tutorial Text").text);
-		for (int i = 0; i < 10; i++)
-		{
-			Tap(-4f + 1.7f * (i % 5), 13.4f + 1.7f * (i / 5));
-		}
+		Run("click Master Menu Button", "wait 1", "click Menu Button", "wait 0.5");
+		Text text = Timer.tutorialText.GetComponent<Text>();
+		Spawn("Standard Button", 10, 5, -4f, 10f, 1.7f);	// two rows of basic blocks, clear of the HUD buttons
+		Assert.Equal("spawn blocks until\nyou reach the line...", text.text);
+		Spawn("Half Block Button", 10, 5, -4f, 13.4f, 1.7f);
+		Assert.Equal("stabilize your tower\nwith short blocks...", text.text);
 		Assert.Equal(24, Timer.currentTutorialStep);
 		Assert.True(GameObject.Find("Play Arrow").activeSelf);
+		Assert.False(Find<PlayButton>("Play Button").tutorialLock);
+
+		Run("click Play Button", "wait 8", "key Escape", "wait 2");	// Continue is greyed in the tutorial; the back key goes on
+		Assert.Equal("Tutorial - 2/3", Find<Text>("Tutorial Counter Text").text);
+		Tap(-0.85f, 13.4f);	// two fixed short blocks deleted
+		Tap(-0.85f, 15.1f);
+		Spawn("Standard Button", 8, 4, -4f, 17f, 1.7f);
+		Assert.Equal("now you can anchor\nnew blocks in the\nfixed part...", text.text);
+		Spawn("Medium Pillar Button", 4, 4, -4f, 20.5f, 2f);
+		Spawn("Standard Button", 6, 3, -4f, 22.3f, 1.7f);
+		Spawn("Half Block Button", 4, 2, 1f, 22.3f, 1.7f);
+		Assert.Equal(59, Timer.currentTutorialStep);
 		Assert.False(Find<PlayButton>("Play Button").tutorialLock);
 	}
 }

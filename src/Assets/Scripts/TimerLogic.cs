@@ -4321,11 +4321,6 @@ public class TimerLogic : MonoBehaviour {
 
 		AllowAllSceneInput();
 
-		if (runBasicTutorial)
-        {
-			gameObject.GetComponent<ObjectCreationLogic>().blockSpawningIndefinitely = true;
-		}
-
 		blockPauseMenu = false;
 
 		if (updateCameraBorders)
