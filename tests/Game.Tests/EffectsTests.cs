@@ -1,5 +1,4 @@
 using System;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using ChartboostSDK;
@@ -7,6 +6,7 @@ using UnityEngine;
 using UnityEngine.Advertisements;
 using UnityEngine.UI;
 using Xunit;
+using static Play;
 
 // Worlds 1 and 2: ads and the deco offer (W15), achievements (W16), hazards and world effects (W17), debug buttons (W18)
 public class EffectsTests
@@ -20,44 +20,9 @@ public class EffectsTests
 		Player.Start(3);
 	}
 
-	static void Run(params string[] lines)
-	{
-		foreach (string line in lines)
-		{
-			Assert.Equal("", Player.Run(line));
-		}
-	}
-
-	static T Find<T>(string name)
-	{
-		return GameObject.Find(name).GetComponent<T>();
-	}
-
 	static TimerLogic Timer { get { return Find<TimerLogic>("Scripts"); } }
 	static ConsistentDataHandler Data { get { return ConsistentDataHandler.consistentDataHandler; } }
 	static int Live(string prefix) { return Engine.sceneObjects.Count(o => o.activeInHierarchy && o.name.StartsWith(prefix)); }
-
-	// A tap at a world point
-	static void Tap(float x, float y)
-	{
-		Vector3 p = Camera.main.WorldToScreenPoint(new Vector3(x, y, 0f));
-		Run(string.Format(CultureInfo.InvariantCulture, "tap {0} {1}", p.x, p.y));
-	}
-
-	// Master menu and the button's menu open, the button chosen
-	static void Choose(string button)
-	{
-		if (!Find<MasterMenuButton>("Master Menu Button").mainMenuDisplayed)
-		{
-			Run("click Master Menu Button");
-		}
-		MenuButton menu = Find<AdvancedBuildingBlockButton>(button).menuButtonGameObject.GetComponent<MenuButton>();
-		if (!menu.menuDisplayed)
-		{
-			Run("click " + menu.name, "wait 0.5");
-		}
-		Run("click " + button);
-	}
 
 	// A block on an energy leaf and one at the line: the stage clears
 	static void BuildToLine()

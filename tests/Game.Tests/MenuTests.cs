@@ -1,10 +1,10 @@
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Play;
 
 // Worlds 1 and 2: the in-game menus, savegames and chapters (jobs W9 to W11) as a player types them,
 // then what they rest on: the menu chain after a menu closes, the save-then-load round trip of a tower
@@ -24,15 +24,6 @@ public class MenuTests
 
 	static GameObject[] Blocks(string tag = "Active Building Block") { return GameObject.FindGameObjectsWithTag(tag); }
 
-	// Each command must run without an error line
-	static void Run(params string[] commands)
-	{
-		foreach (string command in commands)
-		{
-			Assert.Equal("", Player.Run(command));
-		}
-	}
-
 	// A first start of world 1 (scene 2, the tutorial skipped) or world 2 (scene 3)
 	static void Start(int scene = 2)
 	{
@@ -42,12 +33,6 @@ public class MenuTests
 		{
 			Run("key Escape", "click Skip Button");
 		}
-	}
-
-	static void Tap(Vector3 world)
-	{
-		Vector3 p = Camera.main.WorldToScreenPoint(world);
-		Run(string.Format(CultureInfo.InvariantCulture, "tap {0} {1}", p.x, p.y));
 	}
 
 	// Standard blocks on each bonus item and one touching the line (reach), or one low block

@@ -4,6 +4,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Play;
 
 // Scenes 2 and 3: the camera, photo mode and photos (jobs W12 to W14) as a player types them
 public class PhotoTests
@@ -24,14 +25,6 @@ public class PhotoTests
 	static GameObject[] Blocks() { return GameObject.FindGameObjectsWithTag("Active Building Block"); }
 
 	static float BorderAlpha() { return GameObject.FindGameObjectsWithTag("Stage Border")[0].GetComponent<SpriteRenderer>().color.a; }
-
-	static void Run(params string[] lines)
-	{
-		foreach (string line in lines)
-		{
-			Assert.Equal("", Player.Run(line));
-		}
-	}
 
 	static void Scroll(int steps)
 	{

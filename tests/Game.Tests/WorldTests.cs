@@ -1,9 +1,9 @@
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Play;
 
 // Worlds 1 and 2 (scenes 2 and 3): jobs W1 to W8 and the rules they rest on
 public class WorldTests
@@ -17,30 +17,10 @@ public class WorldTests
 		Player.Start(world + 1);
 	}
 
-	static void Run(params string[] lines)
-	{
-		foreach (string line in lines)
-		{
-			Assert.Equal("", Player.Run(line));
-		}
-	}
-
-	// A tap at a world point, as the player types it from `show`
-	static void Tap(float x, float y)
-	{
-		Vector3 p = Camera.main.WorldToScreenPoint(new Vector3(x, y, 0f));
-		Run(string.Format(CultureInfo.InvariantCulture, "tap {0} {1}", p.x, p.y));
-	}
-
 	// An x relative to the camera (world 2 lies at x -236)
 	static float X(float dx)
 	{
 		return Camera.main.transform.position.x + dx;
-	}
-
-	static T Find<T>(string name)
-	{
-		return GameObject.Find(name).GetComponent<T>();
 	}
 
 	static TimerLogic Timer { get { return Find<TimerLogic>("Scripts"); } }
@@ -48,21 +28,6 @@ public class WorldTests
 	static GameObject[] Tagged(string tag) { return GameObject.FindGameObjectsWithTag(tag); }
 	static string Count(string button) { return Find<AdvancedBuildingBlockButton>(button).GetComponentInChildren<GUIText>().text; }
 	static float BorderY { get { return Timer.GetStageBorderPosition().y; } }
-
-	// Master menu and block menu open, a block button chosen
-	static void Choose(string button)
-	{
-		if (!Find<MasterMenuButton>("Master Menu Button").mainMenuDisplayed)
-		{
-			Run("click Master Menu Button");
-		}
-		MenuButton menu = Find<AdvancedBuildingBlockButton>(button).menuButtonGameObject.GetComponent<MenuButton>();
-		if (!menu.menuDisplayed)
-		{
-			Run("click " + menu.name, "wait 0.5");
-		}
-		Run("click " + button);
-	}
 
 	// A tower for the current stage: a block on the energy leaf nearest the view, one touching the line above it
 	// (lineOffset below it: a miss); without the leaf, the line block goes where no item is
