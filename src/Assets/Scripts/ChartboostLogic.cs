@@ -72,13 +72,7 @@ public class ChartboostLogic : MonoBehaviour
 			{
 				if (Chartboost.hasRewardedVideo(CBLocation.Default))
 				{
-					timerLogic.blockPauseMenu = true;
-					timerLogic.BlockAllSceneInput();
-
-					timerLogic.masterMenuButton.PauseMenuOpened();
-
-					Camera.main.gameObject.GetComponent<AudioSource>().Pause();
-
+					PauseForVideo();
 					videoCompleted = false;
 					Chartboost.showRewardedVideo(CBLocation.Default);
 				}
@@ -93,20 +87,7 @@ public class ChartboostLogic : MonoBehaviour
 					}
 					else if (ConsistentDataHandler.consistentDataHandler.firstAdPlatform == 2)
 					{
-						//show text and disable "Watch Video" button
-						CloseVideo();
-
-						inGameMenuLogic.decoChoiceMenu.transform.GetChild(0).GetChild(1).gameObject.GetComponent<Text>().text = "Sorry, there are no fitting\nvideo ads at the moment.\nPlease try again later!";
-						inGameMenuLogic.decoChoiceMenu.transform.GetChild(0).GetChild(2).gameObject.SetActive(false);
-
-						inGameMenuLogic.ToggleInGameMenu(23);
-						inGameMenuLogic.showRewardedVideo = false;
-
-						if (AnalyticsHandler.analyticsHandler != null && AnalyticsHandler.analyticsHandler.useAnalytics)
-						{
-							Debug.Log("No Video, Chartboost second platform");
-							AnalyticsHandler.analyticsHandler.analyticsService.LogEvent("Deco video failed");
-						}
+						ShowNoVideo("No Video, Chartboost second platform");
 					}
 				}
 			}
@@ -116,24 +97,65 @@ public class ChartboostLogic : MonoBehaviour
 	// The video was watched to the end: one more block for the button
 	void OnDidCompleteRewardedVideo(CBLocation location, int reward)
 	{
-		if (lastVideoCallingButton.unlimitedUse == false)
-		{
-			objectCreationLogic.ResetUndoSequence();
-			lastVideoCallingButton.limitReached = false;
-			lastVideoCallingButton.blocksLeft++;
-			objectCreationLogic.SetButtonText(lastVideoCallingButton);
-		}
+		GiveBlock(lastVideoCallingButton);
 		videoCompleted = true;
 	}
 
 	void OnDidDismissRewardedVideo(CBLocation location)
 	{
+		EndVideo(videoCompleted);
+	}
+
+	// The deco video handling that AppodealLogic shares: the game paused while a video plays
+	public void PauseForVideo()
+	{
+		timerLogic.blockPauseMenu = true;
+		timerLogic.BlockAllSceneInput();
+
+		timerLogic.masterMenuButton.PauseMenuOpened();
+
+		Camera.main.gameObject.GetComponent<AudioSource>().Pause();
+	}
+
+	// One more block for the button that asked for the video
+	public void GiveBlock(AdvancedBuildingBlockButton callingButton)
+	{
+		if (callingButton.unlimitedUse == false)
+		{
+			objectCreationLogic.ResetUndoSequence();
+			callingButton.limitReached = false;
+			callingButton.blocksLeft++;
+			objectCreationLogic.SetButtonText(callingButton);
+		}
+	}
+
+	// The video closed: back to the game, and to the deco offer when it was watched to the end
+	public void EndVideo(bool finished)
+	{
 		CloseVideo();
-		if (videoCompleted)
+		if (finished)
 		{
 			inGameMenuLogic.ToggleInGameMenu(23);
 		}
 		inGameMenuLogic.showRewardedVideo = false;
+	}
+
+	// No video to show: the text, and the "Watch Video" button disabled
+	public void ShowNoVideo(string logText)
+	{
+		CloseVideo();
+
+		inGameMenuLogic.decoChoiceMenu.transform.GetChild(0).GetChild(1).gameObject.GetComponent<Text>().text = "Sorry, there are no fitting\nvideo ads at the moment.\nPlease try again later!";
+		inGameMenuLogic.decoChoiceMenu.transform.GetChild(0).GetChild(2).gameObject.SetActive(false);
+
+		inGameMenuLogic.ToggleInGameMenu(23);
+		inGameMenuLogic.showRewardedVideo = false;
+
+		if (AnalyticsHandler.analyticsHandler != null && AnalyticsHandler.analyticsHandler.useAnalytics)
+		{
+			Debug.Log(logText);
+			AnalyticsHandler.analyticsHandler.analyticsService.LogEvent("Deco video failed");
+		}
 	}
 
 	// Gives the game back its input and music
