@@ -69,7 +69,7 @@ public static class Player
 				{
 					return "usage: tap X Y";
 				}
-				Press(new Vector3(numbers[0], numbers[1], 0f), null);
+				Press(new Vector3(numbers[0], numbers[1], 0f));
 				return "";
 			case "drag":
 				if (numbers == null || numbers.Length != 4)
@@ -186,7 +186,7 @@ public static class Player
 		}
 	}
 
-	// A UI button runs its onClick; anything else gets the pointer pressed and released on it
+	// A UI button runs its onClick; a GUITexture or collider gets a tap at its place on the screen
 	static string Click(string name)
 	{
 		GameObject target = GameObject.Find(name);
@@ -215,36 +215,38 @@ public static class Player
 		}
 		GUITexture guiTexture = target.GetComponent<GUITexture>();
 		Collider2D collider = target.GetComponent<Collider2D>();
-		Renderer renderer = target.GetComponent<Renderer>();
 		Vector3 point;
-		if (guiTexture != null)
+		if (guiTexture != null && guiTexture.enabled)
 		{
 			Rect r = guiTexture.GetScreenRect();
 			point = new Vector3(r.center.x, r.center.y, 0f);
 		}
-		else if ((collider != null || renderer != null) && Camera.main != null)
+		else if (guiTexture == null && collider != null && Camera.main != null)
 		{
-			point = Camera.main.WorldToScreenPoint(collider != null ? collider.bounds.center : renderer.bounds.center);
+			point = Camera.main.WorldToScreenPoint(collider.bounds.center);
 			point.z = 0f;
 		}
 		else
 		{
-			return name + " can't be clicked";
+			return name + (guiTexture != null ? " is not shown" : " can't be clicked");
 		}
-		Press(point, target);
+		if (point.x < 0f || point.x > Screen.width || point.y < 0f || point.y > Screen.height)
+		{
+			return name + " is not shown";
+		}
+		// the press goes through the same hit test as a tap
+		Press(point);
 		return "";
 	}
 
 	// Press in one frame, release in the next
-	static void Press(Vector3 point, GameObject target)
+	static void Press(Vector3 point)
 	{
 		Engine.mousePosition = point;
-		Engine.mouseTarget = target;
 		Engine.mouseHeld = true;
 		Engine.Frame();
 		Engine.mouseHeld = false;
 		Engine.Frame();
-		Engine.mouseTarget = null;
 	}
 
 	// Press at the start, move over ten frames, release at the end

@@ -16,7 +16,6 @@ namespace UnityEngine
 		// input, fed by the player each frame
 		public static Vector3 mousePosition;
 		public static bool mouseHeld;
-		public static GameObject mouseTarget;
 		public static float scroll;
 		public static List<Touch> touches = new List<Touch>();
 
@@ -394,22 +393,8 @@ namespace UnityEngine
 		// As Unity's SendMouseEvents: the GUI hit and the 2D collider hit each get their own messages
 		static void MouseMessages()
 		{
-			GameObject guiHit, colliderHit;
-			GameObject target = Engine.mouseTarget;
-			if (target != null)
-			{
-				bool active = target.activeInHierarchy;
-				bool gui = target.GetComponent<GUITexture>() != null;
-				guiHit = active && gui ? target : null;
-				colliderHit = active && !gui ? target : null;
-			}
-			else
-			{
-				guiHit = HitGui(Engine.mousePosition);
-				colliderHit = HitCollider(Engine.mousePosition);
-			}
-			SendMouseEvents(0, guiHit);
-			SendMouseEvents(1, colliderHit);
+			SendMouseEvents(0, HitGui(Engine.mousePosition));
+			SendMouseEvents(1, HitCollider(Engine.mousePosition));
 		}
 
 		static void SendMouseEvents(int channel, GameObject hit)
@@ -848,7 +833,6 @@ namespace UnityEngine
 
 			Engine.mousePosition = Vector3.zero;
 			Engine.mouseHeld = false;
-			Engine.mouseTarget = null;
 			Engine.scroll = 0f;
 			Engine.touches = new List<Touch>();
 			Engine.quitRequested = false;

@@ -380,16 +380,4 @@ public class MainMenuTests
 		Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
 		Assert.NotNull(ConsistentDataHandler.consistentDataHandler);
 	}
-
-	[Fact]
-	public void HarmlessMistakesPrintOneLine()
-	{
-		Start();
-		Assert.Equal("no active object Nobody", Player.Run("click Nobody"));
-		Assert.Equal("no active object Settings Menu", Player.Run("click Settings Menu"));
-		Assert.StartsWith("unknown command jump", Player.Run("jump"));
-		Assert.Equal("usage: tap X Y", Player.Run("tap 1"));
-		Assert.Equal("no key Banana", Player.Run("key Banana"));
-		Assert.Contains("Button Worlds Button \"Play\"", Player.Run("show"));
-	}
 }

@@ -38,11 +38,7 @@ public class MenuTests
 	// Standard blocks on each bonus item and one touching the line (reach), or one low block
 	static void Build(bool reach)
 	{
-		if (!Shown("Standard Button") || !GameObject.Find("Standard Button").GetComponent<GUITexture>().enabled)
-		{
-			Run("click Master Menu Button", "click Menu Button", "wait 0.5");
-		}
-		Run("click Standard Button");
+		Choose("Standard Button");
 		if (!reach)
 		{
 			Tap(new Vector3(-8f, 2f, 0f));

@@ -48,7 +48,9 @@ public class PhotoTests
 	{
 		string path = Play.Fresh();
 		Player.Start(3);
-		Run("wait 1", "click Master Menu Button", "click Menu Button", "click Standard Button", "tap 640 200", "tap 700 200");
+		Run("wait 1");
+		Choose("Standard Button");
+		Run("tap 640 200", "tap 700 200");
 		World.currentStage = 21;
 		Timer.HandleStageBorderPosition(21, false);
 		GameObject.Find("Scripts").GetComponent<InGameMenuLogic>().ToggleInGameMenu(15);

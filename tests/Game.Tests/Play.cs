@@ -44,7 +44,7 @@ public static class Play
 		return GameObject.Find(name).GetComponent<T>();
 	}
 
-	// Master menu and the button's menu open, the button chosen
+	// Master menu and the button's menu open at its page, the button chosen
 	public static void Choose(string button)
 	{
 		if (!Find<MasterMenuButton>("Master Menu Button").mainMenuDisplayed)
@@ -55,6 +55,10 @@ public static class Play
 		if (!menu.menuDisplayed)
 		{
 			Run("click " + menu.name, "wait 0.5");
+		}
+		if (!Find<GUITexture>(button).enabled)
+		{
+			Run("click " + menu.pageButton.name);	// the button stands on the other page
 		}
 		Run("click " + button);
 	}

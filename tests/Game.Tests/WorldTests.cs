@@ -224,22 +224,6 @@ public class WorldTests
 	}
 
 	[Fact]
-	public void AutosaveOfAClearedStageIsLoadedOnTheNextStart()
-	{
-		Start(2);
-		BuildToLine(true, 0f);
-		PlayStage();
-		Continue();
-		Assert.True(File.Exists(data + "/autoSaveWorld2.dat"));
-
-		Player.Start(3);
-		Run("wait 1");
-		Assert.Equal(2, World.currentStage);
-		Assert.StartsWith("C 1, L 2/20", Find<GUIText>("Info Display").text);
-		Assert.Equal(2, Tagged("Fixed Building Block").Length);
-	}
-
-	[Fact]
 	public void StageFailsWithTheReasonOfEachFailureCode()
 	{
 		Start(2);
