@@ -31,15 +31,7 @@ public static class IntroScene
 		Engine.prefabMode = false;
 
 		// Sounds: one AudioSource each
-		GameObject sounds = Make.Obj("Sound Logic");
-		SoundLogic soundLogic = sounds.AddComponent<SoundLogic>();
-		soundLogic.thunderSource = sounds.AddComponent<AudioSource>();
-		soundLogic.levelFailedSource = sounds.AddComponent<AudioSource>();
-		soundLogic.lightningSource = sounds.AddComponent<AudioSource>();
-		soundLogic.blockDestructionSource = sounds.AddComponent<AudioSource>();
-		soundLogic.menuClickSource = sounds.AddComponent<AudioSource>();
-		soundLogic.splashSource = sounds.AddComponent<AudioSource>();
-		soundLogic.blopSource = sounds.AddComponent<AudioSource>();
+		SoundLogic soundLogic = Make.Sounds();
 
 		// The world: parallax layers behind and in front, the foreground camera and mask, the sorcerer, the story bubble
 		ParallaxBackground background = Parallax("Parallax Background", new float[] { 0.9f, 0.6f, 0.3f }, 10);

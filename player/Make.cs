@@ -128,6 +128,18 @@ public static class Make
 		return camera;
 	}
 
+	// The scene's SoundLogic: each AudioSource on a child named for its field
+	public static SoundLogic Sounds()
+	{
+		SoundLogic sound = Obj("Sound Logic").AddComponent<SoundLogic>();
+		string[] fields = { "thunderSource", "levelFailedSource", "lightningSource", "blockDestructionSource", "menuClickSource", "splashSource", "blopSource" };
+		foreach (string field in fields)
+		{
+			typeof(SoundLogic).GetField(field).SetValue(sound, Obj(field, sound.transform).AddComponent<AudioSource>());
+		}
+		return sound;
+	}
+
 	// A UI object: its Transform is a RectTransform
 	static GameObject Ui(string name, Transform parent, bool active)
 	{

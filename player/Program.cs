@@ -121,12 +121,12 @@ public static class Player
 			if (guiTexture != null && guiTexture.enabled)
 			{
 				Rect r = guiTexture.GetScreenRect();
-				text.AppendLine("GUITexture " + gameObject.name + " at " + F(r.center.x) + " " + F(r.center.y));
+				text.AppendLine("GUITexture " + gameObject.name + Named(guiTexture.texture) + " at " + F(r.center.x) + " " + F(r.center.y) + Colour(guiTexture.color, guiTextureGrey));
 			}
 			GUIText guiText = gameObject.GetComponent<GUIText>();
 			if (guiText != null && guiText.enabled)
 			{
-				text.AppendLine("GUIText " + gameObject.name + ": " + Quote(guiText.text));
+				text.AppendLine("GUIText " + gameObject.name + ": " + Quote(guiText.text) + Colour(guiText.color, Color.white));
 			}
 			Image image = gameObject.GetComponent<Image>();
 			if (image != null && image.enabled)
@@ -155,7 +155,8 @@ public static class Player
 		{
 			if (gameObject.activeInHierarchy && gameObject.tag != "Untagged" && gameObject.GetComponent<GUITexture>() == null)
 			{
-				text.AppendLine("[" + gameObject.tag + "] " + gameObject.name + " at " + F(gameObject.transform.position));
+				SpriteRenderer sprite = gameObject.GetComponentInChildren<SpriteRenderer>();
+				text.AppendLine("[" + gameObject.tag + "] " + gameObject.name + " at " + F(gameObject.transform.position) + (sprite == null ? "" : Colour(sprite.color, Color.white)));
 			}
 		}
 		return text.ToString().TrimEnd();
@@ -292,6 +293,15 @@ public static class Player
 	static string Named(UnityEngine.Object asset)
 	{
 		return asset == null || string.IsNullOrEmpty(asset.name) ? "" : ": " + asset.name;
+	}
+
+	// a GUITexture's colour until the game sets another
+	static readonly Color guiTextureGrey = new Color(0.5f, 0.5f, 0.5f, 0.5f);
+
+	// ", colour (R, G, B, A)" where the game has changed it from the usual, else nothing
+	static string Colour(Color colour, Color usual)
+	{
+		return colour == usual ? "" : ", colour (" + F(colour.r) + ", " + F(colour.g) + ", " + F(colour.b) + ", " + F(colour.a) + ")";
 	}
 
 	static string Quote(string text)

@@ -79,7 +79,7 @@ public static class WorldScene
 
 		WorldDataHandler worldData = Make.Obj("World Data Handler").AddComponent<WorldDataHandler>();
 		worldData.currentWorld = world;
-		SoundLogic sound = Sounds();
+		SoundLogic sound = Make.Sounds();
 
 		// The camera with music, borders and parallax layers
 		Camera camera = Make.MainCamera(new Vector3(cameraX, 37f, -10f), 80f);
@@ -399,17 +399,6 @@ public static class WorldScene
 		}
 		texture.enabled = enabled;
 		return texture;
-	}
-
-	static SoundLogic Sounds()
-	{
-		SoundLogic sound = Make.Obj("Sound Logic").AddComponent<SoundLogic>();
-		string[] fields = { "thunderSource", "levelFailedSource", "lightningSource", "blockDestructionSource", "menuClickSource", "splashSource", "blopSource" };
-		foreach (string field in fields)
-		{
-			typeof(SoundLogic).GetField(field).SetValue(sound, Make.Obj(field, sound.transform).AddComponent<AudioSource>());
-		}
-		return sound;
 	}
 
 	static ParallaxBackground Parallax(string name, float x, float z, params string[] layers)

@@ -1,4 +1,4 @@
-// Stand-in for the Appodeal plugin (AppodealAds.Unity): no ad is ever loaded.
+// Stand-in for the Appodeal plugin (AppodealAds.Unity): no ad is ever loaded; each request says so in a line.
 namespace AppodealAds.Unity.Common
 {
 	public interface IInterstitialAdListener
@@ -46,6 +46,10 @@ namespace AppodealAds.Unity.Api
 
 		public static bool isLoaded(int adTypes)
 		{
+			if (!testAdReady)
+			{
+				System.Console.WriteLine("Appodeal: no " + (adTypes == INTERSTITIAL ? "interstitial" : "video") + " loaded");
+			}
 			return testAdReady;
 		}
 

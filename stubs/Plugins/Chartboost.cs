@@ -1,4 +1,4 @@
-// Stand-in for the Chartboost plugin (ChartboostSDK): no ad is ever cached or ready.
+// Stand-in for the Chartboost plugin (ChartboostSDK): no ad is ever cached or ready; each request says so in a line.
 using System;
 
 namespace ChartboostSDK
@@ -32,10 +32,12 @@ namespace ChartboostSDK
 
 		public static void cacheInterstitial(CBLocation location)
 		{
+			NoneReady("interstitial to cache", location);
 		}
 
 		public static bool hasInterstitial(CBLocation location)
 		{
+			NoneReady("interstitial", location);
 			return testAdReady;
 		}
 
@@ -50,10 +52,12 @@ namespace ChartboostSDK
 
 		public static void cacheRewardedVideo(CBLocation location)
 		{
+			NoneReady("rewarded video to cache", location);
 		}
 
 		public static bool hasRewardedVideo(CBLocation location)
 		{
+			NoneReady("rewarded video", location);
 			return testAdReady;
 		}
 
@@ -63,6 +67,14 @@ namespace ChartboostSDK
 			{
 				didCompleteRewardedVideo?.Invoke(location, 1);
 				didDismissRewardedVideo?.Invoke(location);
+			}
+		}
+
+		static void NoneReady(string ad, CBLocation location)
+		{
+			if (!testAdReady)
+			{
+				Console.WriteLine("Chartboost: no " + ad + " at " + location);
 			}
 		}
 	}

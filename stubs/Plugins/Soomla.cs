@@ -6,12 +6,6 @@ namespace Soomla.Store
 {
 	public class PurchasableVirtualItem
 	{
-		public string ItemId;
-
-		public PurchasableVirtualItem(string itemId)
-		{
-			ItemId = itemId;
-		}
 	}
 
 	public static class StoreEvents
@@ -50,7 +44,7 @@ namespace Soomla.Store
 		// No payment is ever made: the purchase is cancelled
 		public static void BuyItem(string itemId)
 		{
-			StoreEvents.OnMarketPurchaseCancelled(new PurchasableVirtualItem(itemId));
+			StoreEvents.OnMarketPurchaseCancelled(new PurchasableVirtualItem());
 		}
 
 		// Only a test calls this: the item's balance, as if paid for (a positive balance reports the purchase)
@@ -59,7 +53,7 @@ namespace Soomla.Store
 			balances[itemId] = balance;
 			if (balance > 0)
 			{
-				StoreEvents.OnMarketPurchase(new PurchasableVirtualItem(itemId), string.Empty, new Dictionary<string, string>());
+				StoreEvents.OnMarketPurchase(new PurchasableVirtualItem(), string.Empty, new Dictionary<string, string>());
 			}
 		}
 	}

@@ -1,4 +1,4 @@
-// Stand-in for the Unity Ads plugin (UnityEngine.Advertisements): no ad is ever ready.
+// Stand-in for the Unity Ads plugin (UnityEngine.Advertisements): no ad is ever ready; each request says so in a line.
 using System;
 
 namespace UnityEngine.Advertisements
@@ -26,6 +26,10 @@ namespace UnityEngine.Advertisements
 
 		public static bool IsReady(string zoneId)
 		{
+			if (!testAdReady)
+			{
+				Console.WriteLine("Unity Ads: no ad ready in " + zoneId);
+			}
 			return testAdReady;
 		}
 

@@ -1,4 +1,6 @@
-// Stand-in for the Unity engine: audio plays nothing; a source only remembers whether it plays.
+// Stand-in for the Unity engine: audio plays nothing; a source remembers whether it plays and says when it starts.
+using System;
+
 namespace UnityEngine
 {
 	public class AudioClip : Object
@@ -13,6 +15,7 @@ namespace UnityEngine
 
 		public void Play()
 		{
+			Console.WriteLine("Sound plays: " + name);
 			isPlaying = true;
 		}
 

@@ -29,12 +29,6 @@ namespace UnityEngine
 			return Runtime.StartCoroutine(this, routine);
 		}
 
-		public void StopCoroutine(Coroutine routine) { Runtime.StopCoroutines(this, c => c == routine); }
-
-		public void StopCoroutine(IEnumerator routine) { Runtime.StopCoroutines(this, c => c.routine == routine); }
-
-		public void StopAllCoroutines() { Runtime.StopCoroutines(this, c => true); }
-
 		// Runs the message if this behaviour's class (or a base class) declares it, private or public
 		internal void Send(string message, object argument = null)
 		{
@@ -152,15 +146,12 @@ namespace UnityEngine
 			{
 				data = File.ReadAllBytes(path);
 			}
-			catch (Exception e)
+			catch (Exception)
 			{
-				error = e.Message;
 				data = new byte[0];
 			}
 		}
 
-		public bool isDone { get { return true; } }
-		public string error { get; private set; }
 		public byte[] bytes { get { return data; } }
 
 		public Texture2D texture

@@ -17,7 +17,6 @@ namespace UnityEngine
 		public static Vector3 mousePosition;
 		public static bool mouseHeld;
 		public static float scroll;
-		public static List<Touch> touches = new List<Touch>();
 
 		public static IEnumerable<GameObject> sceneObjects { get { return Runtime.LiveObjects(); } }
 
@@ -70,7 +69,7 @@ namespace UnityEngine
 		// input of the current frame
 		internal static bool mouseHeld, mouseDown, mouseUp, lastMouseHeld;
 		internal static float frameScroll;
-		internal static Touch[] frameTouches = new Touch[0];
+		internal static readonly Touch[] frameTouches = new Touch[0];	// the player has no touch screen
 
 		internal static void Register(GameObject go)
 		{
@@ -200,7 +199,6 @@ namespace UnityEngine
 			mouseUp = !mouseHeld && lastMouseHeld;
 			lastMouseHeld = mouseHeld;
 			frameScroll = Engine.scroll;
-			frameTouches = Engine.touches == null ? new Touch[0] : Engine.touches.ToArray();
 			frameKeys.Clear();
 			frameKeys.UnionWith(pendingKeys);
 			pendingKeys.Clear();
@@ -240,7 +238,6 @@ namespace UnityEngine
 
 			frameKeys.Clear();
 			Engine.scroll = 0f;
-			Engine.touches = new List<Touch>();
 		}
 
 		static void FixedStep()
@@ -834,12 +831,10 @@ namespace UnityEngine
 			Engine.mousePosition = Vector3.zero;
 			Engine.mouseHeld = false;
 			Engine.scroll = 0f;
-			Engine.touches = new List<Touch>();
 			Engine.quitRequested = false;
 			Engine.prefabMode = false;
 			mouseHeld = mouseDown = mouseUp = lastMouseHeld = false;
 			frameScroll = 0f;
-			frameTouches = new Touch[0];
 			pendingKeys.Clear();
 			frameKeys.Clear();
 		}

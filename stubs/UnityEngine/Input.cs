@@ -36,7 +36,6 @@ namespace UnityEngine
 
 		public static int touchCount { get { return Runtime.frameTouches.Length; } }
 		public static Touch GetTouch(int index) { return Runtime.frameTouches[index]; }
-		public static Touch[] touches { get { return (Touch[])Runtime.frameTouches.Clone(); } }
 	}
 
 	public static class Screen

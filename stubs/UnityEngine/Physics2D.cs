@@ -85,12 +85,4 @@ namespace UnityEngine
 			}
 		}
 	}
-
-	public class CircleCollider2D : Collider2D
-	{
-	}
-
-	public class PolygonCollider2D : Collider2D
-	{
-	}
 }

@@ -49,15 +49,9 @@ namespace UnityEngine
 		public float startWidth = 1f;
 		public float endWidth = 1f;
 
-		public int positionCount
-		{
-			get { return positions.Length; }
-			set { System.Array.Resize(ref positions, value); }
-		}
-
 		public void SetVertexCount(int count)
 		{
-			positionCount = count;
+			System.Array.Resize(ref positions, count);
 		}
 
 		public void SetWidth(float start, float end)
@@ -71,9 +65,5 @@ namespace UnityEngine
 			positions[index] = position;
 		}
 
-		public Vector3 GetPosition(int index)
-		{
-			return positions[index];
-		}
 	}
 }

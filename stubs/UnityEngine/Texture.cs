@@ -74,16 +74,6 @@ namespace UnityEngine
 			}
 		}
 
-		public Color[] GetPixels()
-		{
-			Color[] copy = new Color[pixels.Length];
-			for (int i = 0; i < pixels.Length; i++)
-			{
-				copy[i] = GetPixel(i % w, i / w);
-			}
-			return copy;
-		}
-
 		public void SetPixels(Color[] colors)
 		{
 			System.Array.Copy(colors, pixels, System.Math.Min(colors.Length, pixels.Length));
