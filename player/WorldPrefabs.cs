@@ -44,12 +44,12 @@ public static class WorldPrefabs
 			Engine.RegisterAsset(path, item);
 		}
 
-		// The line to reach: a wide trigger bar; child 0 its upper part; a world-space canvas with the stage texts
-		GameObject border = Sprited(StageBorder, 60f, 0.4f, "Stage Border");	// tagged so that `show` lists the line
+		// The line to reach: a trigger bar across both worlds' camera borders (-450 to 300); child 0 its upper part; a world-space canvas with the stage texts
+		GameObject border = Sprited(StageBorder, 900f, 0.4f, "Stage Border");	// tagged so that `show` lists the line
 		border.transform.position = new Vector3(0f, 0f, -2.75f);
 		border.AddComponent<BoxCollider2D>().isTrigger = true;
 		border.AddComponent<StageBorder>();
-		Make.SpriteObj("Upper Border", border.transform, 60f, 0.2f).transform.localPosition = new Vector3(0f, 0.3f, 0f);
+		Make.SpriteObj("Upper Border", border.transform, 900f, 0.2f).transform.localPosition = new Vector3(0f, 0.3f, 0f);
 		Make.Text("Stage Text", Make.Obj("Stage Texts", border.transform).transform);
 		Engine.RegisterAsset(StageBorder, border);
 

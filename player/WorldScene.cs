@@ -88,6 +88,7 @@ public static class WorldScene
 		touchCamera.minZoom = 4f;
 		touchCamera.leftCameraBorder = world == 2 ? -450f : -300f;
 		touchCamera.rightCameraBorder = world == 2 ? 250f : 300f;
+		touchCamera.maxZoomPercentage = world == 2 ? 0.98f : 0.84f;	// its search from 200 keeps 199 for these borders; 195 / 167 fit them
 		touchCamera.parallaxBackground = Parallax("Parallax Background", cameraX, 20f, "Mountains", "Hills");
 		touchCamera.parallaxForeground = Parallax("Parallax Foreground", cameraX, -5f, "Bushes");
 		touchCamera.finalBackgroundElements.Add(Make.SpriteObj("Space", null, 400f, 200f, null, false).gameObject);

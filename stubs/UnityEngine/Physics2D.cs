@@ -76,6 +76,16 @@ namespace UnityEngine
 	{
 		public Vector2 size = new Vector2(1f, 1f);
 
+		// Unity fits a new box to the object's sprite
+		public BoxCollider2D()
+		{
+			SpriteRenderer sprite = GetComponent<SpriteRenderer>();
+			if (sprite != null && sprite.sprite != null)
+			{
+				size = sprite.sprite.bounds.size;
+			}
+		}
+
 		public override Bounds bounds
 		{
 			get

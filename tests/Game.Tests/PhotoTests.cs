@@ -157,6 +157,12 @@ public class PhotoTests
 		AssertPhotoMode(true);
 		Scroll(1);
 		AssertPhotoMode(false);
+
+		// The largest size fits the camera borders: the view keeps still
+		Scroll(-120);
+		float x = Cam.transform.position.x;
+		Run("wait 0.02");
+		Assert.Equal(x, Cam.transform.position.x);
 	}
 
 	[Fact]

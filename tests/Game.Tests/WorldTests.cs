@@ -29,7 +29,7 @@ public class WorldTests
 	static string Count(string button) { return Find<AdvancedBuildingBlockButton>(button).GetComponentInChildren<GUIText>().text; }
 	static float BorderY { get { return Timer.GetStageBorderPosition().y; } }
 
-	// A tower for the current stage: a block on the energy leaf nearest the view, one touching the line above it
+	// A tower for the current stage: a block over the lower edge of the picture of the energy leaf nearest the view, one touching the line above it
 	// (lineOffset below it: a miss); without the leaf, the line block goes where no item is
 	static void BuildToLine(bool onLeaf, float lineOffset)
 	{
@@ -40,7 +40,7 @@ public class WorldTests
 			GameObject leaf = Tagged("Bonus Item").Where(i => i.GetComponent<BonusItem>().bonusType == 0)
 				.OrderBy(i => Mathf.Abs(i.transform.position.x - Camera.main.transform.position.x)).First();
 			x = leaf.transform.position.x;
-			Tap(x, leaf.transform.position.y);
+			Tap(x, leaf.GetComponent<SpriteRenderer>().bounds.min.y - 0.5f);
 		}
 		Tap(x, BorderY + lineOffset);
 	}
@@ -79,6 +79,9 @@ public class WorldTests
 		Start(2);
 		Assert.StartsWith("C 1, L 1/20\nP 0\nE x 0", Find<GUIText>("Info Display").text);
 		Assert.Equal(15f, BorderY);
+		Bounds line = Tagged("Stage Border")[0].GetComponent<Collider2D>().bounds;
+		TouchReadyCamera touch = Camera.main.GetComponent<TouchReadyCamera>();
+		Assert.True(line.min.x <= touch.leftCameraBorder && line.max.x >= touch.rightCameraBorder);	// the line spans world 2's view
 		Assert.NotEmpty(Tagged("Bonus Item"));
 		Assert.True(File.Exists(data + "/gameData1World2.dat"));
 		Assert.True(File.Exists(data + "/gameData2World2.dat"));
