@@ -322,7 +322,8 @@ public static class WorldScene
 	}
 
 	// One menu button of the table, hidden until its menu opens; child 0 its count text
-	// (the colour picker's child 0 is the chosen-colour display with the text, child 1 a text for when it is hidden)
+	// (the colour picker's child 0 is the chosen-colour display, without a text, so that the game's writes
+	// to the button's first GUIText land on the count text, child 1, whether the display is shown or not)
 	static AdvancedBuildingBlockButton MenuEntry(int i, int world, MenuButton menu)
 	{
 		string name = (string)buttons[i, 0];
@@ -345,13 +346,8 @@ public static class WorldScene
 		{
 			GUITexture display = Gui("Chosen Color", texture.transform, menu.transform.position + new Vector3(0f, 0f, -0.5f));
 			display.transform.localScale = new Vector3(0.5f, 0.5f, 1f);
-			display.gameObject.AddComponent<GUIText>();
-			Make.GuiText(name.Replace("Button", "Count"), texture.transform, menu.transform.position).enabled = false;
 		}
-		else
-		{
-			Make.GuiText(name.Replace("Button", "Count"), texture.transform, menu.transform.position);
-		}
+		Make.GuiText(name.Replace("Button", "Count"), texture.transform, menu.transform.position);
 		if (System.Array.IndexOf(tutorialButtons, name) >= 0)
 		{
 			button.firstTutorialObject = Make.Image(name.Replace("Button", "Arrow"), null, false).gameObject;
@@ -565,7 +561,7 @@ public static class WorldScene
 		Buttons(shot, "Close", (UnityAction)(() => logic.ResumeButtonClicked(14)), "Gallery", (UnityAction)(() => logic.ScreenshotGalleryButtonClicked()));
 		Transform saveGroup = Make.Obj("Save Buttons", shot).transform;
 		Buttons(saveGroup, "Save Photo", (UnityAction)(() => logic.ScreenshotSaveButton()), "Share Photo", (UnityAction)(() => logic.ScreenshotShareButton()));
-		Texts(shot, "First Photo Hint", "Save your photo to the gallery.");
+		Make.Text("First Photo Hint", shot, "Save your photo to the gallery.", world == 1);	// only world 1's code hides it after the first photo
 		Transform savedGroup = Make.Obj("Saved Buttons", shot, null, false).transform;
 		Buttons(savedGroup, "Share Saved Photo", (UnityAction)(() => logic.ScreenshotShareButton()));
 
@@ -593,7 +589,7 @@ public static class WorldScene
 
 		Transform rating = Panel(22, "Rating Menu");
 		Texts(rating, "Rating Title", "", "Rating Text", "Are you enjoying the game?");
-		Buttons(rating, "No", (UnityAction)(() => logic.RatingNoButton()), "Later", (UnityAction)(() => logic.RatingMaybeButton()),
+		Buttons(rating, "No", (UnityAction)(() => logic.RatingNoButton()), "It's okay", (UnityAction)(() => logic.RatingMaybeButton()),
 			"Yes", (UnityAction)(() => logic.RatingYesButton()));
 
 		GameObject deco = Make.Image("Deco Choice Menu", null, false).gameObject;
@@ -612,7 +608,7 @@ public static class WorldScene
 		Transform completed = Panel(25, "Tutorial Completed Menu");
 		Texts(completed, "Completed Text", "Tutorial completed!");
 		Buttons(completed, "Continue", (UnityAction)(() => logic.ResumeButtonClicked(25)), "Examples", (UnityAction)(() => logic.ExampleButtonClicked(25)),
-			"Replay Tutorial", (UnityAction)(() => logic.ResetWorldButtonClicked(25)));
+			"Restart World", (UnityAction)(() => logic.ResetWorldButtonClicked(25)));
 	}
 
 	// A closed menu of a type id, with its background (child 0), which holds the rest

@@ -311,13 +311,18 @@ public class MainMenuTests
 		string log = Console("click Buy Button 3");
 		Assert.Contains("Analytics event: Buy button activated: 3", log);
 		Assert.Contains("The purchase was not completed", TextOf("Message Text"));
+
+		// After its OK the player is in the main menu, not in the shop as well
+		Player.Run("click Message Close Button");
+		Assert.False(Shown("Message Screen") || Shown("Shop Menu"));
+		Assert.True(Shown("Menu Elements"));
+
+		Player.Run("click Shop Button");
 		for (int item = 1; item <= 6; item++)
 		{
 			Assert.False(IAPHandler.iapHandler.CheckIfPurchased(item));
 			Assert.Equal(new Color(0.4844f, 0.4844f, 0.4844f), ItemColor(item));
 		}
-		Player.Run("click Message Close Button");
-		Assert.False(Shown("Message Screen"));
 
 		// The motivation text button toggles it; a new start does not show it again
 		Player.Run("click Motivation Text Button");

@@ -69,13 +69,14 @@ public class IAPHandler : MonoBehaviour
 		ShowInShop("The purchase was not completed:\nno payment was made.\nPlease try again later!");
 	}
 
-	// Shows the bought items and the message, when the shop is open
+	// Shows the bought items and the message, when the shop is open; the shop closes, since the message's OK hands back the main menu
 	void ShowInShop(string message)
 	{
 		MainMenuLogic mainMenuLogic = OpenShop();
 		if (mainMenuLogic != null)
 		{
 			mainMenuLogic.UpdatePurchasedItems();
+			mainMenuLogic.CloseButtonClicked(6);
 			mainMenuLogic.ActivateMessageScreen(message);
 		}
 	}
