@@ -82,7 +82,7 @@ namespace UnityEngine
 			SpriteRenderer sprite = GetComponent<SpriteRenderer>();
 			if (sprite != null && sprite.sprite != null)
 			{
-				size = new Vector2(sprite.sprite.rect.width, sprite.sprite.rect.height) / sprite.sprite.pixelsPerUnit;
+				size = sprite.localSize;
 			}
 		}
 

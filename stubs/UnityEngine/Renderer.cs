@@ -7,7 +7,7 @@ namespace UnityEngine
 		public Material material;
 
 		// Local size before scaling: none for a renderer without a sprite
-		protected virtual Vector2 localSize
+		protected internal virtual Vector2 localSize
 		{
 			get { return Vector2.zero; }
 		}
@@ -29,7 +29,7 @@ namespace UnityEngine
 		public Sprite sprite;
 		public Color color = Color.white;
 
-		protected override Vector2 localSize
+		protected internal override Vector2 localSize
 		{
 			get
 			{
@@ -64,6 +64,5 @@ namespace UnityEngine
 		{
 			positions[index] = position;
 		}
-
 	}
 }
