@@ -109,7 +109,7 @@ public static class IntroScene
 		GameObject menuElements = Make.Obj("Menu Elements");
 
 		Button storyButton = Make.Button("Story Button", null, () => introLogic.IterateBubbleStory(), null, false);
-		RectTransform storyRect = storyButton.gameObject.AddComponent<RectTransform>();
+		RectTransform storyRect = storyButton.GetComponent<RectTransform>();
 		storyRect.anchorMin = new Vector2(0.5f, 0.1f);
 		storyRect.anchorMax = new Vector2(0.5f, 0.1f);
 

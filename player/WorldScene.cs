@@ -112,7 +112,7 @@ public static class WorldScene
 		ReactiveWater water = Make.Obj("Water").AddComponent<ReactiveWater>();
 		water.splash = (GameObject)Resources.Load(WorldPrefabs.Splash);
 		water.waterMesh = (GameObject)Resources.Load(WorldPrefabs.WaterMesh);
-		water.waterMaterial = new Material();
+		water.waterMaterial = new Material(Shader.Find("Sprites/Default"));
 		Zone("Water Zone", new Vector3(-197.5f, -50f, 0f), new Vector2(405f, 4f), false, true);
 		GameObject forbiddenZone = Zone("Forbidden Zone", new Vector3(0f, -280f, 0f), new Vector2(1000f, 200f), true, false);
 		List<GameObject> windAreas = new List<GameObject>();

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Runtime.Serialization;
 using System.Security.Cryptography;
@@ -119,12 +120,12 @@ public class WorldDataHandler : MonoBehaviour {
 	}
 
 	private string Vector3ToString(Vector3 inputVector) {
-		return inputVector.x + "|" + inputVector.y + "|" + inputVector.z;
+		return inputVector.x.ToString(CultureInfo.InvariantCulture) + "|" + inputVector.y.ToString(CultureInfo.InvariantCulture) + "|" + inputVector.z.ToString(CultureInfo.InvariantCulture);
 	}
 
 	private Vector3 StringToVector3(string inputString) {
 		string[] parts = inputString.Split('|');
-		return new Vector3(System.Convert.ToSingle(parts[0]), System.Convert.ToSingle(parts[1]), System.Convert.ToSingle(parts[2]));
+		return new Vector3(System.Convert.ToSingle(parts[0], CultureInfo.InvariantCulture), System.Convert.ToSingle(parts[1], CultureInfo.InvariantCulture), System.Convert.ToSingle(parts[2], CultureInfo.InvariantCulture));
 	}
 
 	public string MenuButtonsToString(List<AdvancedBuildingBlockButton> buttonList) {
@@ -186,9 +187,9 @@ public class WorldDataHandler : MonoBehaviour {
 		string inputString = string.Empty;
 		foreach (GameObject bonusItem in bonusItemList) {
 			inputString += bonusItem.name + "," +  
-			bonusItem.transform.position.x + "|" + bonusItem.transform.position.y + "|" + bonusItem.transform.position.z + "," + // position
-			bonusItem.transform.rotation.x + "|" + bonusItem.transform.rotation.y + "|" + bonusItem.transform.rotation.z + "|" + bonusItem.transform.rotation.w + "," + // rotation
-			bonusItem.transform.localScale.x + "|" + bonusItem.transform.localScale.y + "|" + bonusItem.transform.localScale.z + ";"; // local scale
+			bonusItem.transform.position.x.ToString(CultureInfo.InvariantCulture) + "|" + bonusItem.transform.position.y.ToString(CultureInfo.InvariantCulture) + "|" + bonusItem.transform.position.z.ToString(CultureInfo.InvariantCulture) + "," + // position
+			bonusItem.transform.rotation.x.ToString(CultureInfo.InvariantCulture) + "|" + bonusItem.transform.rotation.y.ToString(CultureInfo.InvariantCulture) + "|" + bonusItem.transform.rotation.z.ToString(CultureInfo.InvariantCulture) + "|" + bonusItem.transform.rotation.w.ToString(CultureInfo.InvariantCulture) + "," + // rotation
+			bonusItem.transform.localScale.x.ToString(CultureInfo.InvariantCulture) + "|" + bonusItem.transform.localScale.y.ToString(CultureInfo.InvariantCulture) + "|" + bonusItem.transform.localScale.z.ToString(CultureInfo.InvariantCulture) + ";"; // local scale
 		}	
 		return inputString;
 	}
@@ -202,9 +203,9 @@ public class WorldDataHandler : MonoBehaviour {
 				string[] bonusItemPositionPart = bonusItemParts[1].Split('|');
 				string[] bonusItemRotationPart = bonusItemParts[2].Split('|');
 				string[] bonusItemLocalScalePart = bonusItemParts[3].Split('|');
-				Vector3 position = new Vector3(System.Convert.ToSingle(bonusItemPositionPart[0]), System.Convert.ToSingle(bonusItemPositionPart[1]), System.Convert.ToSingle(bonusItemPositionPart[2]));
-				Quaternion rotation = new Quaternion(System.Convert.ToSingle(bonusItemRotationPart[0]), System.Convert.ToSingle(bonusItemRotationPart[1]), System.Convert.ToSingle(bonusItemRotationPart[2]), System.Convert.ToSingle(bonusItemRotationPart[3]));
-				Vector3 localScale = new Vector3(System.Convert.ToSingle(bonusItemLocalScalePart[0]), System.Convert.ToSingle(bonusItemLocalScalePart[1]), System.Convert.ToSingle(bonusItemLocalScalePart[2]));
+				Vector3 position = new Vector3(System.Convert.ToSingle(bonusItemPositionPart[0], CultureInfo.InvariantCulture), System.Convert.ToSingle(bonusItemPositionPart[1], CultureInfo.InvariantCulture), System.Convert.ToSingle(bonusItemPositionPart[2], CultureInfo.InvariantCulture));
+				Quaternion rotation = new Quaternion(System.Convert.ToSingle(bonusItemRotationPart[0], CultureInfo.InvariantCulture), System.Convert.ToSingle(bonusItemRotationPart[1], CultureInfo.InvariantCulture), System.Convert.ToSingle(bonusItemRotationPart[2], CultureInfo.InvariantCulture), System.Convert.ToSingle(bonusItemRotationPart[3], CultureInfo.InvariantCulture));
+				Vector3 localScale = new Vector3(System.Convert.ToSingle(bonusItemLocalScalePart[0], CultureInfo.InvariantCulture), System.Convert.ToSingle(bonusItemLocalScalePart[1], CultureInfo.InvariantCulture), System.Convert.ToSingle(bonusItemLocalScalePart[2], CultureInfo.InvariantCulture));
 				if (name.Contains("(Clone)")) {
 					name = name.Replace("(Clone)", "");
 				}
@@ -220,10 +221,10 @@ public class WorldDataHandler : MonoBehaviour {
 		foreach (GameObject decorationBlock in completeDecorationBlockList) {
 			Color blockColor = decorationBlock.GetComponentInChildren<SpriteRenderer>().color;
 			inputString += decorationBlock.name + "," + decorationBlock.tag + "," +
-			decorationBlock.transform.position.x + "|" + decorationBlock.transform.position.y + "|" + decorationBlock.transform.position.z + "," + // Position
-			decorationBlock.transform.rotation.x + "|" + decorationBlock.transform.rotation.y + "|" + decorationBlock.transform.rotation.z + "|" + decorationBlock.transform.rotation.w + "," + // Rotation
-			decorationBlock.transform.localScale.x + "|" + decorationBlock.transform.localScale.y + "|" + decorationBlock.transform.localScale.z + "," + // Local scale
-			blockColor.r + "|" + blockColor.g + "|" + blockColor.b + "|" + blockColor.a + ";"; // Block Color
+			decorationBlock.transform.position.x.ToString(CultureInfo.InvariantCulture) + "|" + decorationBlock.transform.position.y.ToString(CultureInfo.InvariantCulture) + "|" + decorationBlock.transform.position.z.ToString(CultureInfo.InvariantCulture) + "," + // Position
+			decorationBlock.transform.rotation.x.ToString(CultureInfo.InvariantCulture) + "|" + decorationBlock.transform.rotation.y.ToString(CultureInfo.InvariantCulture) + "|" + decorationBlock.transform.rotation.z.ToString(CultureInfo.InvariantCulture) + "|" + decorationBlock.transform.rotation.w.ToString(CultureInfo.InvariantCulture) + "," + // Rotation
+			decorationBlock.transform.localScale.x.ToString(CultureInfo.InvariantCulture) + "|" + decorationBlock.transform.localScale.y.ToString(CultureInfo.InvariantCulture) + "|" + decorationBlock.transform.localScale.z.ToString(CultureInfo.InvariantCulture) + "," + // Local scale
+			blockColor.r.ToString(CultureInfo.InvariantCulture) + "|" + blockColor.g.ToString(CultureInfo.InvariantCulture) + "|" + blockColor.b.ToString(CultureInfo.InvariantCulture) + "|" + blockColor.a.ToString(CultureInfo.InvariantCulture) + ";"; // Block Color
 		}
 		return inputString;
 	}
@@ -239,10 +240,10 @@ public class WorldDataHandler : MonoBehaviour {
 				string[] rotationPart = entryParts[3].Split('|');
 				string[] localScalePart = entryParts[4].Split('|');
 				string[] colorPart = entryParts[5].Split('|');
-				Vector3 position = new Vector3(System.Convert.ToSingle(positionPart[0]), System.Convert.ToSingle(positionPart[1]), System.Convert.ToSingle(positionPart[2]));
-				Quaternion rotation = new Quaternion(System.Convert.ToSingle(rotationPart[0]), System.Convert.ToSingle(rotationPart[1]), System.Convert.ToSingle(rotationPart[2]), System.Convert.ToSingle(rotationPart[3]));
-				Vector3 localScale = new Vector3(System.Convert.ToSingle(localScalePart[0]), System.Convert.ToSingle(localScalePart[1]), System.Convert.ToSingle(localScalePart[2]));
-				Color blockColor = new Color(System.Convert.ToSingle(colorPart[0]), System.Convert.ToSingle(colorPart[1]), System.Convert.ToSingle(colorPart[2]), System.Convert.ToSingle(colorPart[3]));
+				Vector3 position = new Vector3(System.Convert.ToSingle(positionPart[0], CultureInfo.InvariantCulture), System.Convert.ToSingle(positionPart[1], CultureInfo.InvariantCulture), System.Convert.ToSingle(positionPart[2], CultureInfo.InvariantCulture));
+				Quaternion rotation = new Quaternion(System.Convert.ToSingle(rotationPart[0], CultureInfo.InvariantCulture), System.Convert.ToSingle(rotationPart[1], CultureInfo.InvariantCulture), System.Convert.ToSingle(rotationPart[2], CultureInfo.InvariantCulture), System.Convert.ToSingle(rotationPart[3], CultureInfo.InvariantCulture));
+				Vector3 localScale = new Vector3(System.Convert.ToSingle(localScalePart[0], CultureInfo.InvariantCulture), System.Convert.ToSingle(localScalePart[1], CultureInfo.InvariantCulture), System.Convert.ToSingle(localScalePart[2], CultureInfo.InvariantCulture));
+				Color blockColor = new Color(System.Convert.ToSingle(colorPart[0], CultureInfo.InvariantCulture), System.Convert.ToSingle(colorPart[1], CultureInfo.InvariantCulture), System.Convert.ToSingle(colorPart[2], CultureInfo.InvariantCulture), System.Convert.ToSingle(colorPart[3], CultureInfo.InvariantCulture));
 				if (blockName.Contains("(Clone)")) {
 					blockName = blockName.Replace("(Clone)", "");
 				}
@@ -349,9 +350,12 @@ public class WorldDataHandler : MonoBehaviour {
 				fileStream= File.Open(Application.persistentDataPath + "/gameData" + activeSavegameId + "World" + currentWorld + ".dat", FileMode.Open);
 			}
 			CryptoStream decryptionStream = new CryptoStream(fileStream, decryptor, CryptoStreamMode.Read); 
-			gameData = (PersistentData)binaryFormatter.Deserialize(decryptionStream);
-			decryptionStream.Close(); // before its file: .NET flushes the file on closing
-			fileStream.Close();
+			try {
+				gameData = (PersistentData)binaryFormatter.Deserialize(decryptionStream);
+			} finally {
+				decryptionStream.Close(); // before its file: .NET flushes the file on closing
+				fileStream.Close();
+			}
 		}
 		return gameData;
 	}
@@ -361,10 +365,10 @@ public class WorldDataHandler : MonoBehaviour {
 		foreach (GameObject buildingBlock in completeBuildingBlockList) {
 			Color blockColor = buildingBlock.GetComponentInChildren<SpriteRenderer>().color;
 			inputString += buildingBlock.name + "," + buildingBlock.tag + "," +
-			buildingBlock.transform.position.x + "|" + buildingBlock.transform.position.y + "|" + buildingBlock.transform.position.z + "," + // Position
-			buildingBlock.transform.rotation.x + "|" + buildingBlock.transform.rotation.y + "|" + buildingBlock.transform.rotation.z + "|" + buildingBlock.transform.rotation.w + "," + // Rotation
+			buildingBlock.transform.position.x.ToString(CultureInfo.InvariantCulture) + "|" + buildingBlock.transform.position.y.ToString(CultureInfo.InvariantCulture) + "|" + buildingBlock.transform.position.z.ToString(CultureInfo.InvariantCulture) + "," + // Position
+			buildingBlock.transform.rotation.x.ToString(CultureInfo.InvariantCulture) + "|" + buildingBlock.transform.rotation.y.ToString(CultureInfo.InvariantCulture) + "|" + buildingBlock.transform.rotation.z.ToString(CultureInfo.InvariantCulture) + "|" + buildingBlock.transform.rotation.w.ToString(CultureInfo.InvariantCulture) + "," + // Rotation
 			buildingBlock.GetComponent<Rigidbody2D>().freezeRotation + "," +  // Freeze Rotation
-			blockColor.r + "|" + blockColor.g + "|" + blockColor.b + "|" + blockColor.a + ";"; // Block Color
+			blockColor.r.ToString(CultureInfo.InvariantCulture) + "|" + blockColor.g.ToString(CultureInfo.InvariantCulture) + "|" + blockColor.b.ToString(CultureInfo.InvariantCulture) + "|" + blockColor.a.ToString(CultureInfo.InvariantCulture) + ";"; // Block Color
 		}
 		return inputString;
 	}
@@ -414,9 +418,9 @@ public class WorldDataHandler : MonoBehaviour {
 				string[] rotationPart = entryParts[3].Split('|');
 				bool freezeRotation = System.Convert.ToBoolean(entryParts[4]);
 				string[] colorPart = entryParts[5].Split('|');
-				Vector3 position = new Vector3(System.Convert.ToSingle(positionPart[0]), System.Convert.ToSingle(positionPart[1]), System.Convert.ToSingle(positionPart[2]));
-				Quaternion rotation = new Quaternion(System.Convert.ToSingle(rotationPart[0]), System.Convert.ToSingle(rotationPart[1]), System.Convert.ToSingle(rotationPart[2]), System.Convert.ToSingle(rotationPart[3]));
-				Color blockColor = new Color(System.Convert.ToSingle(colorPart[0]), System.Convert.ToSingle(colorPart[1]), System.Convert.ToSingle(colorPart[2]), System.Convert.ToSingle(colorPart[3]));
+				Vector3 position = new Vector3(System.Convert.ToSingle(positionPart[0], CultureInfo.InvariantCulture), System.Convert.ToSingle(positionPart[1], CultureInfo.InvariantCulture), System.Convert.ToSingle(positionPart[2], CultureInfo.InvariantCulture));
+				Quaternion rotation = new Quaternion(System.Convert.ToSingle(rotationPart[0], CultureInfo.InvariantCulture), System.Convert.ToSingle(rotationPart[1], CultureInfo.InvariantCulture), System.Convert.ToSingle(rotationPart[2], CultureInfo.InvariantCulture), System.Convert.ToSingle(rotationPart[3], CultureInfo.InvariantCulture));
+				Color blockColor = new Color(System.Convert.ToSingle(colorPart[0], CultureInfo.InvariantCulture), System.Convert.ToSingle(colorPart[1], CultureInfo.InvariantCulture), System.Convert.ToSingle(colorPart[2], CultureInfo.InvariantCulture), System.Convert.ToSingle(colorPart[3], CultureInfo.InvariantCulture));
 				if (blockName.Contains("(Clone)")) {
 					blockName = blockName.Replace("(Clone)", "");
 				}

@@ -4,6 +4,13 @@ namespace UnityEngine
 	public class Material : Object
 	{
 		public int renderQueue = 2000;
+
+		public Material(Shader shader) { }
+	}
+
+	public class Shader : Object
+	{
+		public static Shader Find(string name) { return new Shader { name = name }; }
 	}
 
 	public class Mesh : Object

@@ -89,6 +89,7 @@ public class IntroTests
 		Assert.True(Logic.soundLogic.lightningSource.isPlaying);
 		Assert.True(Logic.soundLogic.thunderSource.isPlaying);
 		Assert.True(GameObject.Find("Lightning Segment(Clone)") != null);
+		Assert.Equal(Color.white, Logic.GetComponent<Lightning>().lightningSegment.GetComponent<SpriteRenderer>().color);	// the bolts colour their segments, not the prefab
 		Player.Run("wait 5");
 		Assert.Equal(8, Tagged("Fixed Building Block").Length);
 		Assert.All(Tagged("Fixed Building Block"), b => Assert.Equal(Color.black, b.GetComponent<SpriteRenderer>().color));

@@ -274,6 +274,12 @@ public class MenuTests
 		Run("click Load Slot 1", "wait 1");
 		Assert.False(Shown("Loading Menu"));
 		Assert.Single(Blocks());
+
+		// On a device with a decimal comma the tower comes back where it stood
+		Vector3 saved = Blocks()[0].transform.position;
+		OnCommaLocale(() => Run("key Escape", "click Save Button", "click Save Slot 1", "click Close Button", "click Resume Button",
+			"key Escape", "click Load Button", "click Load Slot 1", "wait 1"));
+		Assert.Equal(saved, Blocks()[0].transform.position);
 	}
 
 	[Fact]

@@ -111,6 +111,7 @@ public class PhotoTests
 		Assert.Equal(touch.rightCameraBorder - halfWidth, Cam.transform.position.x, 2);
 
 		// Chapter 1 at stage 1: no zooming out past the chapter's height, no vertical room at full size
+		World.worldTopCameraBorder = Timer.currentTopCameraBorder + 100f;	// as if a higher chapter had been reached
 		Scroll(-3);
 		Assert.Equal(80f, Cam.orthographicSize);
 		Run("drag 640 100 640 700");

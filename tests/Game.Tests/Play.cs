@@ -18,6 +18,21 @@ public static class Play
 		return path;
 	}
 
+	// Plays on a device whose locale writes a decimal comma
+	public static void OnCommaLocale(Action play)
+	{
+		CultureInfo old = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try
+		{
+			play();
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = old;
+		}
+	}
+
 	// Each command must run without an error line
 	public static void Run(params string[] lines)
 	{

@@ -1504,7 +1504,7 @@ public class InGameMenuLogic : MonoBehaviour {
 			intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_STREAM"), uriObject);
 			intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_SUBJECT"), "Greetings from The Tower of Egbert");
 			intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_TEXT"), "Look at my newest tower! It's from the game The Tower of Egbert.\nhttps://play.google.com/store/apps/details?id=com.example.towergame");
-			intentObject.Call<AndroidJavaObject>("setType", "image/jpeg");   // mime type
+			intentObject.Call<AndroidJavaObject>("setType", "image/png");   // mime type
 			 
 			AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 			AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject>("currentActivity");

@@ -56,7 +56,7 @@ public class MenuButton : MonoBehaviour
             if (time <= 0)
             {
                 time = menuConstructionInterval;
-                if (menuDisplayed && buttonCounter < menuPageLength && buttonCounter < buttonList.Count)
+                if (menuDisplayed && buttonCounter < menuPageLength && buttonListStartingPoint + buttonCounter < buttonList.Count)
                 {
                     AdvancedBuildingBlockButton currentButton;
                     if (buttonListEndingPoint <= buttonList.Count)
@@ -212,7 +212,7 @@ public class MenuButton : MonoBehaviour
 	{
 		if (menuDisplayed)
 		{
-			for (int currentButtonNumber = 0; currentButtonNumber < menuPageLength && currentButtonNumber < buttonList.Count; currentButtonNumber++)
+			for (int currentButtonNumber = 0; currentButtonNumber < menuPageLength && buttonListStartingPoint + currentButtonNumber < buttonList.Count; currentButtonNumber++)
 			{
 				AdvancedBuildingBlockButton currentButton;
 				if (buttonListEndingPoint <= buttonList.Count)

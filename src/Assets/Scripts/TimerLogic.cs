@@ -412,7 +412,7 @@ public class TimerLogic : MonoBehaviour {
                 }
                 else
                 {
-                    finishedNewStage = true;   
+                    finishedNewStage = inGameMenuLogic.stageFailureCode != 2;   
                 }
 			}
 			
@@ -1911,7 +1911,7 @@ public class TimerLogic : MonoBehaviour {
                         {
                             newBlocksCount++;
                         }
-                        WorldDataHandler.worldDataHandler.lastLevelHadRed = 2;
+                        WorldDataHandler.worldDataHandler.lastLevelHadRed = 4;
                         lastLevelRedExpired = false;
                     }
                 }
@@ -2096,9 +2096,9 @@ public class TimerLogic : MonoBehaviour {
 	private IEnumerator DelayedCheckForBlockDeletions()
     {
 		yield return 0;
+		stageBorder.GetComponent<StageBorder>().CheckForBlockDeletions();
 		foreach (GameObject bonusItem in bonusItemList)
         {
-			stageBorder.GetComponent<StageBorder>().CheckForBlockDeletions();
 			bonusItem.GetComponent<BonusItem>().CheckForBlockDeletions();
 		}
 	}
@@ -4293,6 +4293,7 @@ public class TimerLogic : MonoBehaviour {
                 if (Camera.main.orthographicSize > newCameraSize)
                 {
                     Camera.main.orthographicSize = newCameraSize;
+                    OnZoom(Camera.main.orthographicSize);
                     break;
                 }
                 OnZoom(Camera.main.orthographicSize);

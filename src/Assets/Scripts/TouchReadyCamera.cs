@@ -111,7 +111,7 @@ public class TouchReadyCamera : MonoBehaviour
                         {
                             if (useCameraHeightLimit)
                             {
-                                if ((Camera.main.orthographicSize + 1) * 2 > Mathf.FloorToInt(WorldDataHandler.worldDataHandler.worldTopCameraBorder - timerLogic.currentBottomCameraBorder))
+                                if ((Camera.main.orthographicSize + 1) * 2 > Mathf.FloorToInt(timerLogic.currentTopCameraBorder - timerLogic.currentBottomCameraBorder))
                                 {
                                     Camera.main.orthographicSize = Mathf.FloorToInt((timerLogic.currentTopCameraBorder - timerLogic.currentBottomCameraBorder) / 2);
                                 }

@@ -16,7 +16,7 @@ public class WindArea : MonoBehaviour {
 			{
 				if(affectedObjects[count] == null || affectedObjects[count].tag.Equals("Fixed Building Block"))
 				{
-					affectedObjects.Remove(affectedObjects[count]);
+					affectedObjects.RemoveAt(count--);
 				}
 				else
 				{

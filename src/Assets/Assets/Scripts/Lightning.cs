@@ -313,6 +313,6 @@ public class LightningBoltSegment
 		lightningBoltSegmentInstance.transform.localScale += scaleVector;
 
 		//Set the color
-		lightningSegment.GetComponent<SpriteRenderer>().color = lineColor;
+		lightningBoltSegmentInstance.GetComponent<SpriteRenderer>().color = lineColor;
 	}
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
@@ -52,10 +53,10 @@ public class IntroDataHandler : MonoBehaviour {
                 string[] colorPart = entryParts[5].Split('|');
 
                 //parameters to use to construct the block from the parts of the string
-                Vector3 position = new Vector3((Single.Parse(positionPart[0])), Single.Parse(positionPart[1]), Single.Parse(positionPart[2]));
-                Quaternion rotation = new Quaternion(Single.Parse(rotationPart[0]), Single.Parse(rotationPart[1]), Single.Parse(rotationPart[2]), Single.Parse(rotationPart[3]));
-                Vector3 scale = new Vector3(Single.Parse(scalePart[0]), Single.Parse(scalePart[1]), Single.Parse(scalePart[2]));
-                Color blockColor = new Color(Single.Parse(colorPart[0]), Single.Parse(colorPart[1]), Single.Parse(colorPart[2]), Single.Parse(colorPart[3]));
+                Vector3 position = new Vector3((Single.Parse(positionPart[0], CultureInfo.InvariantCulture)), Single.Parse(positionPart[1], CultureInfo.InvariantCulture), Single.Parse(positionPart[2], CultureInfo.InvariantCulture));
+                Quaternion rotation = new Quaternion(Single.Parse(rotationPart[0], CultureInfo.InvariantCulture), Single.Parse(rotationPart[1], CultureInfo.InvariantCulture), Single.Parse(rotationPart[2], CultureInfo.InvariantCulture), Single.Parse(rotationPart[3], CultureInfo.InvariantCulture));
+                Vector3 scale = new Vector3(Single.Parse(scalePart[0], CultureInfo.InvariantCulture), Single.Parse(scalePart[1], CultureInfo.InvariantCulture), Single.Parse(scalePart[2], CultureInfo.InvariantCulture));
+                Color blockColor = new Color(Single.Parse(colorPart[0], CultureInfo.InvariantCulture), Single.Parse(colorPart[1], CultureInfo.InvariantCulture), Single.Parse(colorPart[2], CultureInfo.InvariantCulture), Single.Parse(colorPart[3], CultureInfo.InvariantCulture));
 
                 if (blockName.Contains("(Clone)"))
                 {
@@ -149,9 +150,9 @@ public class IntroDataHandler : MonoBehaviour {
                 string[] colorPart = entryParts[5].Split('|');
 
                 //parameters to use to construct the block from the parts of the string
-                Vector3 position = new Vector3((Single.Parse(positionPart[0])), Single.Parse(positionPart[1]), Single.Parse(positionPart[2]));
-                Quaternion rotation = new Quaternion(Single.Parse(rotationPart[0]), Single.Parse(rotationPart[1]), Single.Parse(rotationPart[2]), Single.Parse(rotationPart[3]));
-                Color blockColor = new Color(Single.Parse(colorPart[0]), Single.Parse(colorPart[1]), Single.Parse(colorPart[2]), Single.Parse(colorPart[3]));
+                Vector3 position = new Vector3((Single.Parse(positionPart[0], CultureInfo.InvariantCulture)), Single.Parse(positionPart[1], CultureInfo.InvariantCulture), Single.Parse(positionPart[2], CultureInfo.InvariantCulture));
+                Quaternion rotation = new Quaternion(Single.Parse(rotationPart[0], CultureInfo.InvariantCulture), Single.Parse(rotationPart[1], CultureInfo.InvariantCulture), Single.Parse(rotationPart[2], CultureInfo.InvariantCulture), Single.Parse(rotationPart[3], CultureInfo.InvariantCulture));
+                Color blockColor = new Color(Single.Parse(colorPart[0], CultureInfo.InvariantCulture), Single.Parse(colorPart[1], CultureInfo.InvariantCulture), Single.Parse(colorPart[2], CultureInfo.InvariantCulture), Single.Parse(colorPart[3], CultureInfo.InvariantCulture));
 
                 if (blockName.Contains("(Clone)"))
                 {
