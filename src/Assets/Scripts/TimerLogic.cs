@@ -215,14 +215,14 @@ public class TimerLogic : MonoBehaviour {
 			masterPhotoLoadButton.gameObject.SetActive(false);
 			StartSavingProcess(1, false);
 
-			if (System.IO.File.Exists(@Application.persistentDataPath + "/autoSaveWorld" + WorldDataHandler.worldDataHandler.currentWorld + ".dat"))
+			if (System.IO.File.Exists(Application.persistentDataPath + "/autoSaveWorld" + WorldDataHandler.worldDataHandler.currentWorld + ".dat"))
             {
 				StartLoadingProcess(-1, 0);
 				SetChapterBorders(WorldDataHandler.worldDataHandler.currentChapter);
 				Camera.main.gameObject.GetComponent<TouchReadyCamera>().CheckFinalBackgroundElements();
 				EndBasicTutorial(true);
 
-				System.IO.File.Copy(@Application.persistentDataPath + "/autoSaveWorld" + WorldDataHandler.worldDataHandler.currentWorld + ".dat", @Application.persistentDataPath + "/gameData2World" + WorldDataHandler.worldDataHandler.currentWorld + ".dat", true);
+				System.IO.File.Copy(Application.persistentDataPath + "/autoSaveWorld" + WorldDataHandler.worldDataHandler.currentWorld + ".dat", Application.persistentDataPath + "/gameData2World" + WorldDataHandler.worldDataHandler.currentWorld + ".dat", true);
 			}
             else
             {
@@ -420,9 +420,7 @@ public class TimerLogic : MonoBehaviour {
 
         if (finishedNewStage)
         {
-            List<GameObject> tempList = new List<GameObject>();
-            tempList = activeBuildingBlockList.Except(removeList).ToList<GameObject>();
-            activeBuildingBlockList = tempList;
+            activeBuildingBlockList = activeBuildingBlockList.Except(removeList).ToList<GameObject>();
         }
 
         if (finishedNewStage)
@@ -701,33 +699,33 @@ public class TimerLogic : MonoBehaviour {
 
                 if (stage == 76)
                 {
-                    InstantiateBonusItem(bushPrefab, 2, -(198f), -193f);
-                    InstantiateBonusItem(bushPrefab, 2, -(198f), -193f);
-                    InstantiateBonusItem(bushPrefab, 2, -(198f), -193f);
-                    InstantiateBonusItem(bushPrefab, 2, -(198f), -193f);
-                    InstantiateBonusItem(bushPrefab, 2, -(198f), -193f);
+                    InstantiateBonusItem(bushPrefab, 2, -198f, -193f);
+                    InstantiateBonusItem(bushPrefab, 2, -198f, -193f);
+                    InstantiateBonusItem(bushPrefab, 2, -198f, -193f);
+                    InstantiateBonusItem(bushPrefab, 2, -198f, -193f);
+                    InstantiateBonusItem(bushPrefab, 2, -198f, -193f);
                 }
                 else if (stage == 75)
                 {
-                    InstantiateBonusItem(bushPrefab, 2, -(198f), -193f);
-                    InstantiateBonusItem(bushPrefab, 2, -(198f), -193f);
-                    InstantiateBonusItem(bushPrefab, 2, -(198f), -193f);
-                    InstantiateBonusItem(bushPrefab, 2, -(198f), -193f);
-                    InstantiateBonusItem(bushPrefab, 2, -(198f), -193f);
+                    InstantiateBonusItem(bushPrefab, 2, -198f, -193f);
+                    InstantiateBonusItem(bushPrefab, 2, -198f, -193f);
+                    InstantiateBonusItem(bushPrefab, 2, -198f, -193f);
+                    InstantiateBonusItem(bushPrefab, 2, -198f, -193f);
+                    InstantiateBonusItem(bushPrefab, 2, -198f, -193f);
                 }else if (stage == 54)
                 {
-                    InstantiateBonusItem(bushPrefab, 2, -(81f), -71f);
-                    InstantiateBonusItem(bushPrefab, 2, -(81f), -71f);
-                    InstantiateBonusItem(bushPrefab, 2, -(81f), -71f);
+                    InstantiateBonusItem(bushPrefab, 2, -81f, -71f);
+                    InstantiateBonusItem(bushPrefab, 2, -81f, -71f);
+                    InstantiateBonusItem(bushPrefab, 2, -81f, -71f);
                 }else if (stage == 53)
                 {
-                    InstantiateBonusItem(bushPrefab, 2, -(81f), -71f);
+                    InstantiateBonusItem(bushPrefab, 2, -81f, -71f);
                 }else if (stage == 51)
                 {
-                    InstantiateBonusItem(bushPrefab, 2, -(38f), -31f);
-                    InstantiateBonusItem(bushPrefab, 2, -(38f), -31f);
-                    InstantiateBonusItem(bushPrefab, 2, -(38f), -31f);
-                    InstantiateBonusItem(bushPrefab, 2, -(38f), -31f);
+                    InstantiateBonusItem(bushPrefab, 2, -38f, -31f);
+                    InstantiateBonusItem(bushPrefab, 2, -38f, -31f);
+                    InstantiateBonusItem(bushPrefab, 2, -38f, -31f);
+                    InstantiateBonusItem(bushPrefab, 2, -38f, -31f);
                 }else if (stage == 46 || stage == 47)
                 {
                     InstantiateBonusItem(bushPrefab, 2, (-58f), -69f);
@@ -735,48 +733,48 @@ public class TimerLogic : MonoBehaviour {
                     InstantiateBonusItem(bushPrefab, 2, (-58f), -69f);
                 }else if (stage == 44 || stage == 45)
                 {
-                    InstantiateBonusItem(bushPrefab, 2, -(258f), -(254f));
-                    InstantiateBonusItem(bushPrefab, 2, -(258f), -(254f));
-                    InstantiateBonusItem(bushPrefab, 2, -(258f), -(254f));
-                    InstantiateBonusItem(bushPrefab, 2, -(258f), -(254f));
+                    InstantiateBonusItem(bushPrefab, 2, -258f, -254f);
+                    InstantiateBonusItem(bushPrefab, 2, -258f, -254f);
+                    InstantiateBonusItem(bushPrefab, 2, -258f, -254f);
+                    InstantiateBonusItem(bushPrefab, 2, -258f, -254f);
                 }else if (stage == 40)
                 {
-                    InstantiateBonusItem(bushPrefab, 2, (32f), 40f);
-                    InstantiateBonusItem(bushPrefab, 2, (32f), 40f);
-                    InstantiateBonusItem(bushPrefab, 2, (32f), 40f);
+                    InstantiateBonusItem(bushPrefab, 2, 32f, 40f);
+                    InstantiateBonusItem(bushPrefab, 2, 32f, 40f);
+                    InstantiateBonusItem(bushPrefab, 2, 32f, 40f);
                 }else if (stage == 28)
                 {
-                    InstantiateBonusItem(bushPrefab, 2, (16f), 45f);
-                    InstantiateBonusItem(bushPrefab, 2, (16f), 45f);
-                    InstantiateBonusItem(bushPrefab, 2, (16f), 45f);
-                    InstantiateBonusItem(bushPrefab, 2, (16f), 45f);
+                    InstantiateBonusItem(bushPrefab, 2, 16f, 45f);
+                    InstantiateBonusItem(bushPrefab, 2, 16f, 45f);
+                    InstantiateBonusItem(bushPrefab, 2, 16f, 45f);
+                    InstantiateBonusItem(bushPrefab, 2, 16f, 45f);
                 }else if (stage == 27)
                 {
-                    InstantiateBonusItem(bushPrefab, 2, (16f), 45f);
-                    InstantiateBonusItem(bushPrefab, 2, (16f), 45f);
+                    InstantiateBonusItem(bushPrefab, 2, 16f, 45f);
+                    InstantiateBonusItem(bushPrefab, 2, 16f, 45f);
                 }
                 else if (stage == 26)
                 {
-                    InstantiateBonusItem(bushPrefab, 2, (24f), 32f);
-                    InstantiateBonusItem(bushPrefab, 2, (34f), 40f);
-                    InstantiateBonusItem(bushPrefab, 2, (34f), 40f);
+                    InstantiateBonusItem(bushPrefab, 2, 24f, 32f);
+                    InstantiateBonusItem(bushPrefab, 2, 34f, 40f);
+                    InstantiateBonusItem(bushPrefab, 2, 34f, 40f);
                 }else if (stage == 21 || stage == 22)
                 {
-                    InstantiateBonusItem(bushPrefab, 2, -(151f), -(144f));
-                    InstantiateBonusItem(bushPrefab, 2, -(151f), -(144f));
-                    InstantiateBonusItem(bushPrefab, 2, -(151f), -(144f));
-                    InstantiateBonusItem(bushPrefab, 2, -(151f), -(144f));
+                    InstantiateBonusItem(bushPrefab, 2, -151f, -144f);
+                    InstantiateBonusItem(bushPrefab, 2, -151f, -144f);
+                    InstantiateBonusItem(bushPrefab, 2, -151f, -144f);
+                    InstantiateBonusItem(bushPrefab, 2, -151f, -144f);
                 }else if (stage == 16 || stage == 17)
                 {
-                    InstantiateBonusItem(bushPrefab, 2, -(64f), -(54f));
-                    InstantiateBonusItem(bushPrefab, 2, -(64f), -(54f));
-                    InstantiateBonusItem(bushPrefab, 2, -(64f), -(54f));
-                    InstantiateBonusItem(bushPrefab, 2, -(64f), -(54f));
+                    InstantiateBonusItem(bushPrefab, 2, -64f, -54f);
+                    InstantiateBonusItem(bushPrefab, 2, -64f, -54f);
+                    InstantiateBonusItem(bushPrefab, 2, -64f, -54f);
+                    InstantiateBonusItem(bushPrefab, 2, -64f, -54f);
                 }else if (stage == 12)
                 {
-                    InstantiateBonusItem(bushPrefab, 2, -(32f), -(18f));
-                    InstantiateBonusItem(bushPrefab, 2, -(32f), -(18f));
-                    InstantiateBonusItem(bushPrefab, 2, -(32f), -(18f));
+                    InstantiateBonusItem(bushPrefab, 2, -32f, -18f);
+                    InstantiateBonusItem(bushPrefab, 2, -32f, -18f);
+                    InstantiateBonusItem(bushPrefab, 2, -32f, -18f);
                 }
                 else if(stage == 3 && runBasicTutorial)
                 {
@@ -815,10 +813,7 @@ public class TimerLogic : MonoBehaviour {
                         }
                     case 2:
                         {
-                            if (stage == 0)
-                            {
-                            }
-                            else
+                            if (stage != 0)
                             {
                                 leftWorldBorder = -83.0f;
                                 rightWorldBorder = -69.0f;
@@ -827,10 +822,7 @@ public class TimerLogic : MonoBehaviour {
                         }
                     case 3:
                         {
-                            if (stage == 0)
-                            {
-                            }
-                            else
+                            if (stage != 0)
                             {
                                 leftWorldBorder = -4f;
                                 rightWorldBorder = 10f;
@@ -885,7 +877,7 @@ public class TimerLogic : MonoBehaviour {
                 {
                     if (!runBasicTutorial)
                     {
-                        InstantiateBonusItem(leafPrefab, 0, (.25f), 3.95f);
+                        InstantiateBonusItem(leafPrefab, 0, .25f, 3.95f);
                     }
                 }else if(stage == 2)
                 {
@@ -962,116 +954,116 @@ public class TimerLogic : MonoBehaviour {
             {
                 if (stage == 98 || stage == 99)
                 {
-                    InstantiateBonusItem(bushPrefab, 2, -(46f), -39f);
-                    InstantiateBonusItem(bushPrefab, 2, -(46f), -39f);
+                    InstantiateBonusItem(bushPrefab, 2, -46f, -39f);
+                    InstantiateBonusItem(bushPrefab, 2, -46f, -39f);
                 }else if (stage == 88)
                 {
-                    InstantiateBonusItem(bushPrefab, 2, -(210f), -200f);
-                    InstantiateBonusItem(bushPrefab, 2, -(210f), -200f);
-                    InstantiateBonusItem(bushPrefab, 2, -(190f), -182f);
-                    InstantiateBonusItem(bushPrefab, 2, -(190f), -182f);
-                    InstantiateBonusItem(bushPrefab, 2, -(181f), -174f);
-                    InstantiateBonusItem(bushPrefab, 2, -(181f), -174f);
+                    InstantiateBonusItem(bushPrefab, 2, -210f, -200f);
+                    InstantiateBonusItem(bushPrefab, 2, -210f, -200f);
+                    InstantiateBonusItem(bushPrefab, 2, -190f, -182f);
+                    InstantiateBonusItem(bushPrefab, 2, -190f, -182f);
+                    InstantiateBonusItem(bushPrefab, 2, -181f, -174f);
+                    InstantiateBonusItem(bushPrefab, 2, -181f, -174f);
                 }else if (stage == 87)
                 {
-                    InstantiateBonusItem(bushPrefab, 2, -(190f), -182f);
-                    InstantiateBonusItem(bushPrefab, 2, -(190f), -182f);
-                    InstantiateBonusItem(bushPrefab, 2, -(181f), -174f);
-                    InstantiateBonusItem(bushPrefab, 2, -(181f), -174f);
+                    InstantiateBonusItem(bushPrefab, 2, -190f, -182f);
+                    InstantiateBonusItem(bushPrefab, 2, -190f, -182f);
+                    InstantiateBonusItem(bushPrefab, 2, -181f, -174f);
+                    InstantiateBonusItem(bushPrefab, 2, -181f, -174f);
                 }else if (stage == 86)
                 {
-                    InstantiateBonusItem(bushPrefab, 2, -(181f), -174f);
-                    InstantiateBonusItem(bushPrefab, 2, -(181f), -174f);
+                    InstantiateBonusItem(bushPrefab, 2, -181f, -174f);
+                    InstantiateBonusItem(bushPrefab, 2, -181f, -174f);
                 }else if (stage == 54)
                 {
-                    InstantiateBonusItem(bushPrefab, 2, -(81f), -71f);
-                    InstantiateBonusItem(bushPrefab, 2, -(81f), -71f);
-                    InstantiateBonusItem(bushPrefab, 2, -(81f), -71f);
+                    InstantiateBonusItem(bushPrefab, 2, -81f, -71f);
+                    InstantiateBonusItem(bushPrefab, 2, -81f, -71f);
+                    InstantiateBonusItem(bushPrefab, 2, -81f, -71f);
                 }else if (stage == 53)
                 {
-                    InstantiateBonusItem(bushPrefab, 2, -(81f), -71f);
+                    InstantiateBonusItem(bushPrefab, 2, -81f, -71f);
                 }else if (stage == 50)
                 {
-                    InstantiateBonusItem(bushPrefab, 2, -(147f), -140f);
-                    InstantiateBonusItem(bushPrefab, 2, -(147f), -140f);
-                    InstantiateBonusItem(bushPrefab, 2, -(147f), -140f);
-                    InstantiateBonusItem(bushPrefab, 2, -(147f), -140f);
+                    InstantiateBonusItem(bushPrefab, 2, -147f, -140f);
+                    InstantiateBonusItem(bushPrefab, 2, -147f, -140f);
+                    InstantiateBonusItem(bushPrefab, 2, -147f, -140f);
+                    InstantiateBonusItem(bushPrefab, 2, -147f, -140f);
                 }else if (stage >= 46 && stage <= 49)
                 {
-                    InstantiateBonusItem(bushPrefab, 2, -(147f), -140f);
-                    InstantiateBonusItem(bushPrefab, 2, -(147f), -140f);
-                    InstantiateBonusItem(bushPrefab, 2, -(147f), -140f);
+                    InstantiateBonusItem(bushPrefab, 2, -147f, -140f);
+                    InstantiateBonusItem(bushPrefab, 2, -147f, -140f);
+                    InstantiateBonusItem(bushPrefab, 2, -147f, -140f);
                 }else if (stage >= 29 && stage <= 31)
                 {
-                    InstantiateBonusItem(bushPrefab, 2, -(102f), -94f);
-                    InstantiateBonusItem(bushPrefab, 2, -(102f), -94f);
+                    InstantiateBonusItem(bushPrefab, 2, -102f, -94f);
+                    InstantiateBonusItem(bushPrefab, 2, -102f, -94f);
                 }else if (stage == 28)
                 {
-                    InstantiateBonusItem(bushPrefab, 2, -(130f), -92f);
-                    InstantiateBonusItem(bushPrefab, 2, -(130f), -92f);
-                    InstantiateBonusItem(bushPrefab, 2, -(130f), -92f);
-                    InstantiateBonusItem(bushPrefab, 2, -(130f), -92f);
+                    InstantiateBonusItem(bushPrefab, 2, -130f, -92f);
+                    InstantiateBonusItem(bushPrefab, 2, -130f, -92f);
+                    InstantiateBonusItem(bushPrefab, 2, -130f, -92f);
+                    InstantiateBonusItem(bushPrefab, 2, -130f, -92f);
                 }else if (stage == 21 || stage == 22 || stage == 23)
                 {
-                    InstantiateBonusItem(bushPrefab, 2, -(274f), -267f);
-                    InstantiateBonusItem(bushPrefab, 2, -(274f), -267f);
-                    InstantiateBonusItem(bushPrefab, 2, -(274f), -267f);
+                    InstantiateBonusItem(bushPrefab, 2, -274f, -267f);
+                    InstantiateBonusItem(bushPrefab, 2, -274f, -267f);
+                    InstantiateBonusItem(bushPrefab, 2, -274f, -267f);
                 }else if (stage == 10)
                 {
-                    InstantiateBonusItem(bushPrefab, 2, -(261f), -251f);
+                    InstantiateBonusItem(bushPrefab, 2, -261f, -251f);
                 }else if (stage == 9)
                 {
-                    InstantiateBonusItem(bushPrefab, 2, -(261f), -251f);
-                    InstantiateBonusItem(bushPrefab, 2, (32f), 42f);
-                    InstantiateBonusItem(bushPrefab, 2, (32f), 42f);
+                    InstantiateBonusItem(bushPrefab, 2, -261f, -251f);
+                    InstantiateBonusItem(bushPrefab, 2, 32f, 42f);
+                    InstantiateBonusItem(bushPrefab, 2, 32f, 42f);
                 }else if (stage == 8)
                 {
-                    InstantiateBonusItem(bushPrefab, 2, -(261f), -251f);
-                    InstantiateBonusItem(bushPrefab, 2, -(50f), -40f);
-                    InstantiateBonusItem(bushPrefab, 2, (33f), 41f);
-                    InstantiateBonusItem(bushPrefab, 2, (34f), 41f);
+                    InstantiateBonusItem(bushPrefab, 2, -261f, -251f);
+                    InstantiateBonusItem(bushPrefab, 2, -50f, -40f);
+                    InstantiateBonusItem(bushPrefab, 2, 33f, 41f);
+                    InstantiateBonusItem(bushPrefab, 2, 34f, 41f);
                 }else if (stage == 7)
                 {
-                    InstantiateBonusItem(bushPrefab, 2, -(261f), -251f);
-                    InstantiateBonusItem(bushPrefab, 2, -(50f), -40f);
-                    InstantiateBonusItem(bushPrefab, 2, (35f), 40f);
-                    InstantiateBonusItem(bushPrefab, 2, (35f), 40f);
+                    InstantiateBonusItem(bushPrefab, 2, -261f, -251f);
+                    InstantiateBonusItem(bushPrefab, 2, -50f, -40f);
+                    InstantiateBonusItem(bushPrefab, 2, 35f, 40f);
+                    InstantiateBonusItem(bushPrefab, 2, 35f, 40f);
                 }else if (stage == 6)
                 {
-                    InstantiateBonusItem(leafPrefab, 0, -(261f), -251f);
-                    InstantiateBonusItem(leafPrefab, 0, -(50f), -40f);
+                    InstantiateBonusItem(leafPrefab, 0, -261f, -251f);
+                    InstantiateBonusItem(leafPrefab, 0, -50f, -40f);
                 }else if (stage == 5)
                 {
-                    InstantiateBonusItem(leafPrefab, 0, -(261f), -251f);
-                    InstantiateBonusItem(leafPrefab, 0, -(50f), -40f);
+                    InstantiateBonusItem(leafPrefab, 0, -261f, -251f);
+                    InstantiateBonusItem(leafPrefab, 0, -50f, -40f);
                 }else if (stage == 4)
                 {
-                    InstantiateBonusItem(leafPrefab, 0, -(261f), -251f);
-                    InstantiateBonusItem(leafPrefab, 0, -(50f), -40f);
-                    InstantiateBonusItem(leafPrefab, 0, -(40f), -30f);
+                    InstantiateBonusItem(leafPrefab, 0, -261f, -251f);
+                    InstantiateBonusItem(leafPrefab, 0, -50f, -40f);
+                    InstantiateBonusItem(leafPrefab, 0, -40f, -30f);
                 }else if (stage == 3)
                 {
-                    InstantiateBonusItem(leafPrefab, 0, -(261f), -251f);
-                    InstantiateBonusItem(leafPrefab, 0, -(241f), -231f);
-                    InstantiateBonusItem(leafPrefab, 0, -(70f), -60f);
-                    InstantiateBonusItem(leafPrefab, 0, -(50f), -40f);
-                    InstantiateBonusItem(leafPrefab, 0, -(40f), -30f);
+                    InstantiateBonusItem(leafPrefab, 0, -261f, -251f);
+                    InstantiateBonusItem(leafPrefab, 0, -241f, -231f);
+                    InstantiateBonusItem(leafPrefab, 0, -70f, -60f);
+                    InstantiateBonusItem(leafPrefab, 0, -50f, -40f);
+                    InstantiateBonusItem(leafPrefab, 0, -40f, -30f);
                 }else if (stage == 2)
                 {
-                    InstantiateBonusItem(leafPrefab, 0, -(261f), -251f);
-                    InstantiateBonusItem(leafPrefab, 0, -(241f), -231f);
-                    InstantiateBonusItem(leafPrefab, 0, -(170f), -160f);
-                    InstantiateBonusItem(leafPrefab, 0, -(70f), -60f);
-                    InstantiateBonusItem(leafPrefab, 0, -(50f), -40f);
-                    InstantiateBonusItem(leafPrefab, 0, -(40f), -30f);
+                    InstantiateBonusItem(leafPrefab, 0, -261f, -251f);
+                    InstantiateBonusItem(leafPrefab, 0, -241f, -231f);
+                    InstantiateBonusItem(leafPrefab, 0, -170f, -160f);
+                    InstantiateBonusItem(leafPrefab, 0, -70f, -60f);
+                    InstantiateBonusItem(leafPrefab, 0, -50f, -40f);
+                    InstantiateBonusItem(leafPrefab, 0, -40f, -30f);
                 }else if (stage == 1)
                 {
-                    InstantiateBonusItem(leafPrefab, 0, -(261f), -251f);
-                    InstantiateBonusItem(leafPrefab, 0, -(241f), -231f);
-                    InstantiateBonusItem(leafPrefab, 0, -(170f), -160f);
-                    InstantiateBonusItem(leafPrefab, 0, -(70f), -60f);
-                    InstantiateBonusItem(leafPrefab, 0, -(50f), -40f);
-                    InstantiateBonusItem(leafPrefab, 0, -(40f), -30f);
+                    InstantiateBonusItem(leafPrefab, 0, -261f, -251f);
+                    InstantiateBonusItem(leafPrefab, 0, -241f, -231f);
+                    InstantiateBonusItem(leafPrefab, 0, -170f, -160f);
+                    InstantiateBonusItem(leafPrefab, 0, -70f, -60f);
+                    InstantiateBonusItem(leafPrefab, 0, -50f, -40f);
+                    InstantiateBonusItem(leafPrefab, 0, -40f, -30f);
                 }
 
                 switch (WorldDataHandler.worldDataHandler.currentChapter)
@@ -1305,18 +1297,18 @@ public class TimerLogic : MonoBehaviour {
         {
             if (specialItemsCount > 0 && unlockedBonusItemButtons.Count > 0 && stage > floatingBlocksStage)
             {
-                bool floatingButtonsAreeady = false;
+                bool floatingButtonsAreReady = false;
 
                 foreach (AdvancedBuildingBlockButton buttonScript in unlockedBonusItemButtons)
                 {
                     if (buttonScript.name.Contains("Floating") && buttonScript.blocksLeft > 0)
                     {
-                        floatingButtonsAreeady = true;
+                        floatingButtonsAreReady = true;
                         break;
                     }
                 }
 
-                if (!floatingButtonsAreeady)
+                if (!floatingButtonsAreReady)
                 {
                     AdvancedBuildingBlockButton tempScript = null;
 
@@ -1398,66 +1390,59 @@ public class TimerLogic : MonoBehaviour {
 
         if (stage == 2)
         {
-            AdvancedBuildingBlockButton tempScript;
             foreach (AdvancedBuildingBlockButton buttonScript in buttonList)
             {
                 if (buttonScript.name.Equals("Medium Pillar Button"))
                 {
-                    tempScript = buttonScript;
-                    tempScript.blockLimit = 4;
-                    if (!(tempScript.usedAfterUnlock))
+                    buttonScript.blockLimit = 4;
+                    if (!(buttonScript.usedAfterUnlock))
                     {
                         newBlocksCount++;
                     }
 
-                    tempScript.HandleMenuVisibility(true);
+                    buttonScript.HandleMenuVisibility(true);
                 }
             }
         }
         else if (stage == 3)
         {
-            AdvancedBuildingBlockButton tempScript;
             foreach (AdvancedBuildingBlockButton buttonScript in buttonList)
             {
                 if (buttonScript.name.Equals("Medium Pillar Button"))
                 {
-                    tempScript = buttonScript;
-                    tempScript.ActivateButton(true);
-                    tempScript.DeactivateTutorial();
-                    tempScript.blockLimit = 0;
-                    tempScript.HandleMenuVisibility(true);
+                    buttonScript.ActivateButton(true);
+                    buttonScript.DeactivateTutorial();
+                    buttonScript.blockLimit = 0;
+                    buttonScript.HandleMenuVisibility(true);
                 }
                 else if (buttonScript.name.Equals("Large Double Pillar Button"))
                 {
-                    tempScript = buttonScript;
-                    tempScript.blockLimit = 1;
-                    if (!(tempScript.usedAfterUnlock))
+                    buttonScript.blockLimit = 1;
+                    if (!(buttonScript.usedAfterUnlock))
                     {
                         newBlocksCount++;
                     }
 
-                    tempScript.HandleMenuVisibility(true);
+                    buttonScript.HandleMenuVisibility(true);
                 }else if (buttonScript.name.Equals("Medium Roof Button"))
                 {
-                    tempScript = buttonScript;
-                    tempScript.blockLimit = 1;
-                    tempScript.blockPrefab.GetComponent<LimitedBuildingBlock>().minimalHeight = currentMinimalHeight;
-                    if (!(tempScript.usedAfterUnlock))
+                    buttonScript.blockLimit = 1;
+                    buttonScript.blockPrefab.GetComponent<LimitedBuildingBlock>().minimalHeight = currentMinimalHeight;
+                    if (!(buttonScript.usedAfterUnlock))
                     {
                         newBlocksCount++;
                     }
-                    tempScript.HandleMenuVisibility(true);
+                    buttonScript.HandleMenuVisibility(true);
                 }else if (buttonScript.name.Equals("Big Floating Block Button"))
                 {
-                    tempScript = buttonScript;
-                    tempScript.unlocked = true;
-                    tempScript.blockLimit = 1;
-                    if (!(tempScript.usedAfterUnlock))
+                    buttonScript.unlocked = true;
+                    buttonScript.blockLimit = 1;
+                    if (!(buttonScript.usedAfterUnlock))
                     {
                         newBlocksCount++;
                     }
 
-                    tempScript.HandleMenuVisibility(true);
+                    buttonScript.HandleMenuVisibility(true);
                 }
             }
         }
@@ -2185,7 +2170,7 @@ public class TimerLogic : MonoBehaviour {
         int pointLimitSixteen = 120000;
         int pointLimitSeventeen = 150000;
         int pointLimitEighteen = 200000;
-        int pointLimitNinteen = -1;
+        int pointLimitNineteen = -1;
 		bool activateFlags = false;
 		bool activateColorPicker = false;
         bool activateBanners = false;
@@ -2454,7 +2439,7 @@ public class TimerLogic : MonoBehaviour {
 			}
             if (WorldDataHandler.worldDataHandler.lastDecoLimitReached < 18 && WorldDataHandler.worldDataHandler.worldPoints >= pointLimitEighteen)
             {
-                nextDecoPointLimit = pointLimitNinteen;
+                nextDecoPointLimit = pointLimitNineteen;
                 activateFire = true;
                 WorldDataHandler.worldDataHandler.lastDecoLimitReached = 18;
 
@@ -2488,7 +2473,7 @@ public class TimerLogic : MonoBehaviour {
                 case 15: nextDecoPointLimit = pointLimitSixteen; break;
                 case 16: nextDecoPointLimit = pointLimitSeventeen; break;
                 case 17: nextDecoPointLimit = pointLimitEighteen; break;
-                case 18: nextDecoPointLimit = pointLimitNinteen; break;
+                case 18: nextDecoPointLimit = pointLimitNineteen; break;
 				default: nextDecoPointLimit = pointLimitOne; break;
 			}
 		}
@@ -3139,8 +3124,7 @@ public class TimerLogic : MonoBehaviour {
                         currentBottomCameraBorder = -43f;
                         chapterTopCameraBorder = 355f;
                         topCameraBorderOffset = 117f;
-                        Vector3 borderHeight = stageBorder.transform.position;
-                        CalculateCurrentTopCameraBorder(borderHeight.y);
+                        CalculateCurrentTopCameraBorder(stageBorder.transform.position.y);
                         forbiddenZone.transform.position = new Vector3(0, -280f, 0);
                         break;
                     }
@@ -3149,8 +3133,7 @@ public class TimerLogic : MonoBehaviour {
                         currentBottomCameraBorder = 354f;
                         chapterTopCameraBorder = 750f;
                         topCameraBorderOffset = 160f;
-                        Vector3 borderHeight = stageBorder.transform.position;
-                        CalculateCurrentTopCameraBorder(borderHeight.y);
+                        CalculateCurrentTopCameraBorder(stageBorder.transform.position.y);
                         forbiddenZone.transform.position = new Vector3(0, 105f, 0);
                         break;
                     }
@@ -3159,8 +3142,7 @@ public class TimerLogic : MonoBehaviour {
                         currentBottomCameraBorder = 750f;
                         chapterTopCameraBorder = 1150f;
                         topCameraBorderOffset = 160f;
-                        Vector3 borderHeight = stageBorder.transform.position;
-                        CalculateCurrentTopCameraBorder(borderHeight.y);
+                        CalculateCurrentTopCameraBorder(stageBorder.transform.position.y);
                         forbiddenZone.transform.position = new Vector3(0, 502f, 0);
                         break;
                     }
@@ -3169,8 +3151,7 @@ public class TimerLogic : MonoBehaviour {
                         currentBottomCameraBorder = 1100f;
                         chapterTopCameraBorder = 1550f;
                         topCameraBorderOffset = 160f;
-                        Vector3 borderHeight = stageBorder.transform.position;
-                        CalculateCurrentTopCameraBorder(borderHeight.y);
+                        CalculateCurrentTopCameraBorder(stageBorder.transform.position.y);
                         forbiddenZone.transform.position = new Vector3(0, 851f, 0);
                         break;
                     }
@@ -3179,8 +3160,7 @@ public class TimerLogic : MonoBehaviour {
                         currentBottomCameraBorder = 1550f;
                         chapterTopCameraBorder = 1900f;
                         topCameraBorderOffset = 160f;
-                        Vector3 borderHeight = stageBorder.transform.position;
-                        CalculateCurrentTopCameraBorder(borderHeight.y);
+                        CalculateCurrentTopCameraBorder(stageBorder.transform.position.y);
                         forbiddenZone.transform.position = new Vector3(0, 1301f, 0);
                         break;
                     }
@@ -3189,8 +3169,7 @@ public class TimerLogic : MonoBehaviour {
                         currentBottomCameraBorder = 1900f;
                         chapterTopCameraBorder = 1000000f;
                         topCameraBorderOffset = 1000000f;
-                        Vector3 borderHeight = stageBorder.transform.position;
-                        CalculateCurrentTopCameraBorder(borderHeight.y);
+                        CalculateCurrentTopCameraBorder(stageBorder.transform.position.y);
                         forbiddenZone.transform.position = new Vector3(0, 1650f, 0);
                         break;
                     }
@@ -3214,8 +3193,7 @@ public class TimerLogic : MonoBehaviour {
                         currentBottomCameraBorder = -43f;
                         chapterTopCameraBorder = 334f;
                         topCameraBorderOffset = 117f;
-                        Vector3 borderHeight = stageBorder.transform.position;
-                        CalculateCurrentTopCameraBorder(borderHeight.y);
+                        CalculateCurrentTopCameraBorder(stageBorder.transform.position.y);
                         forbiddenZone.transform.position = new Vector3(0, -280f, 0);
                         break;
                     }
@@ -3224,8 +3202,7 @@ public class TimerLogic : MonoBehaviour {
                         currentBottomCameraBorder = 252f;
                         chapterTopCameraBorder = 767f;
                         topCameraBorderOffset = 100f;
-                        Vector3 borderHeight = stageBorder.transform.position;
-                        CalculateCurrentTopCameraBorder(borderHeight.y);
+                        CalculateCurrentTopCameraBorder(stageBorder.transform.position.y);
                         forbiddenZone.transform.position = new Vector3(0, -2f, 0);
                         break;
                     }
@@ -3234,8 +3211,7 @@ public class TimerLogic : MonoBehaviour {
                         currentBottomCameraBorder = 725f;
                         chapterTopCameraBorder = 1167f;
                         topCameraBorderOffset = 110f;
-                        Vector3 borderHeight = stageBorder.transform.position;
-                        CalculateCurrentTopCameraBorder(borderHeight.y);
+                        CalculateCurrentTopCameraBorder(stageBorder.transform.position.y);
                         forbiddenZone.transform.position = new Vector3(0, 458f, 0);
                         break;
                     }
@@ -3244,8 +3220,7 @@ public class TimerLogic : MonoBehaviour {
                         currentBottomCameraBorder = 1112f;
                         chapterTopCameraBorder = 1543f;
                         topCameraBorderOffset = 110f;
-                        Vector3 borderHeight = stageBorder.transform.position;
-                        CalculateCurrentTopCameraBorder(borderHeight.y);
+                        CalculateCurrentTopCameraBorder(stageBorder.transform.position.y);
                         forbiddenZone.transform.position = new Vector3(0, 866f, 0);
                         break;
                     }
@@ -3254,8 +3229,7 @@ public class TimerLogic : MonoBehaviour {
                         currentBottomCameraBorder = 1480f;
                         chapterTopCameraBorder = 1883f;
                         topCameraBorderOffset = 110f;
-                        Vector3 borderHeight = stageBorder.transform.position;
-                        CalculateCurrentTopCameraBorder(borderHeight.y);
+                        CalculateCurrentTopCameraBorder(stageBorder.transform.position.y);
                         forbiddenZone.transform.position = new Vector3(0, 1237f, 0);
                         break;
                     }
@@ -3264,8 +3238,7 @@ public class TimerLogic : MonoBehaviour {
                         currentBottomCameraBorder = 1832f;
                         chapterTopCameraBorder = 1000000f;
                         topCameraBorderOffset = 1000000f;
-                        Vector3 borderHeight = stageBorder.transform.position;
-                        CalculateCurrentTopCameraBorder(borderHeight.y);
+                        CalculateCurrentTopCameraBorder(stageBorder.transform.position.y);
                         forbiddenZone.transform.position = new Vector3(0, 1589f, 0);
                         break;
                     }
@@ -3339,7 +3312,7 @@ public class TimerLogic : MonoBehaviour {
 		else if (cameraSize <= 20
 		         && cameraSize >= 10)
         {
-			textAlphaValue = 0.0f + (cameraSize - 10) / 10f;
+			textAlphaValue = (cameraSize - 10) / 10f;
 			foreach (Text stageBorderText in stageBorderTexts)
             {
 				Color textColor = stageBorderText.color;
@@ -3404,13 +3377,6 @@ public class TimerLogic : MonoBehaviour {
 
                 Time.timeScale = 1;
 
-                if(ConsistentDataHandler.consistentDataHandler != null)
-                {
-                    if(ConsistentDataHandler.consistentDataHandler.graphicsLevel == 2)
-                    {
-                    }
-                }
-
 				if (mainMenuShouldBeOpen)
                 {
 					masterMenuButton.OpenMenuImmediately();
@@ -3462,13 +3428,6 @@ public class TimerLogic : MonoBehaviour {
                 }
 
                 Time.timeScale = 0;
-
-                if (ConsistentDataHandler.consistentDataHandler != null)
-                {
-                    if (ConsistentDataHandler.consistentDataHandler.graphicsLevel == 2)
-                    {
-                    }
-                }
 
                 gameObject.GetComponent<ObjectCreationLogic>().photoModeActive = true;
             }
@@ -5482,18 +5441,18 @@ public class TimerLogic : MonoBehaviour {
     Color GetActiveColor(int type)
     {
         Color tempColor = new Color(0f, 0.25f, 0.25f);
-        int stageTempVar = WorldDataHandler.worldDataHandler.currentStage % 20;
+        int stageInChapter = WorldDataHandler.worldDataHandler.currentStage % levelsPerChapter;
         if (type == 1)
         {
-            if (stageTempVar == 0 || ( stageTempVar > 15))
+            if (stageInChapter == 0 || ( stageInChapter > 15))
             {
                 tempColor = new Color(0.25f, 0f, 0.125f);
             }
-            else if (stageTempVar > 10)
+            else if (stageInChapter > 10)
             {
                 tempColor = new Color(0.25f, 0.22f, 0f);       
             }
-            else if (stageTempVar > 5)
+            else if (stageInChapter > 5)
             {
                 tempColor = new Color(0.125f, 0f, 0.25f);
             }
@@ -5504,7 +5463,7 @@ public class TimerLogic : MonoBehaviour {
         }
         else if (type == 2)
         {
-            switch (stageTempVar)
+            switch (stageInChapter)
             {
                 case 1: tempColor = new Color(0f, 0.75f, 0.75f); break;
                 case 2: tempColor = new Color(0f, 0.75f, 0.75f); break;
