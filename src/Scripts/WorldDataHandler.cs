@@ -129,12 +129,12 @@ public class WorldDataHandler : MonoBehaviour {
 	}
 
 	public string MenuButtonsToString(List<AdvancedBuildingBlockButton> buttonList) {
-		string inputString = string.Empty;
+		string outputString = string.Empty;
 		foreach (AdvancedBuildingBlockButton button in buttonList) {
-			inputString += button.name + "," + button.blockLimit + "," + button.blocksLeft + "," + button.limitReached + ","
+			outputString += button.name + "," + button.blockLimit + "," + button.blocksLeft + "," + button.limitReached + ","
 				+ button.unlocked + "," + button.unlimitedUse + "," + button.usedAfterUnlock + ";";
 		}
-		return inputString;
+		return outputString;
 	}
 
 	public void StringToMenuButtons(string input, List<AdvancedBuildingBlockButton> buttonList) {
@@ -184,14 +184,14 @@ public class WorldDataHandler : MonoBehaviour {
 	}
 
 	private string BonusItemsToString(List<GameObject> bonusItemList) {
-		string inputString = string.Empty;
+		string outputString = string.Empty;
 		foreach (GameObject bonusItem in bonusItemList) {
-			inputString += bonusItem.name + "," +  
+			outputString += bonusItem.name + "," +  
 			bonusItem.transform.position.x.ToString(CultureInfo.InvariantCulture) + "|" + bonusItem.transform.position.y.ToString(CultureInfo.InvariantCulture) + "|" + bonusItem.transform.position.z.ToString(CultureInfo.InvariantCulture) + "," + // position
 			bonusItem.transform.rotation.x.ToString(CultureInfo.InvariantCulture) + "|" + bonusItem.transform.rotation.y.ToString(CultureInfo.InvariantCulture) + "|" + bonusItem.transform.rotation.z.ToString(CultureInfo.InvariantCulture) + "|" + bonusItem.transform.rotation.w.ToString(CultureInfo.InvariantCulture) + "," + // rotation
 			bonusItem.transform.localScale.x.ToString(CultureInfo.InvariantCulture) + "|" + bonusItem.transform.localScale.y.ToString(CultureInfo.InvariantCulture) + "|" + bonusItem.transform.localScale.z.ToString(CultureInfo.InvariantCulture) + ";"; // local scale
 		}	
-		return inputString;
+		return outputString;
 	}
 
 	private void StringToBonusItems(string input) {
@@ -217,16 +217,16 @@ public class WorldDataHandler : MonoBehaviour {
 	}
 
 	public string DecorationBlocksToString() {
-		string inputString = string.Empty;
+		string outputString = string.Empty;
 		foreach (GameObject decorationBlock in completeDecorationBlockList) {
 			Color blockColor = decorationBlock.GetComponentInChildren<SpriteRenderer>().color;
-			inputString += decorationBlock.name + "," + decorationBlock.tag + "," +
+			outputString += decorationBlock.name + "," + decorationBlock.tag + "," +
 			decorationBlock.transform.position.x.ToString(CultureInfo.InvariantCulture) + "|" + decorationBlock.transform.position.y.ToString(CultureInfo.InvariantCulture) + "|" + decorationBlock.transform.position.z.ToString(CultureInfo.InvariantCulture) + "," + // Position
 			decorationBlock.transform.rotation.x.ToString(CultureInfo.InvariantCulture) + "|" + decorationBlock.transform.rotation.y.ToString(CultureInfo.InvariantCulture) + "|" + decorationBlock.transform.rotation.z.ToString(CultureInfo.InvariantCulture) + "|" + decorationBlock.transform.rotation.w.ToString(CultureInfo.InvariantCulture) + "," + // Rotation
 			decorationBlock.transform.localScale.x.ToString(CultureInfo.InvariantCulture) + "|" + decorationBlock.transform.localScale.y.ToString(CultureInfo.InvariantCulture) + "|" + decorationBlock.transform.localScale.z.ToString(CultureInfo.InvariantCulture) + "," + // Local scale
 			blockColor.r.ToString(CultureInfo.InvariantCulture) + "|" + blockColor.g.ToString(CultureInfo.InvariantCulture) + "|" + blockColor.b.ToString(CultureInfo.InvariantCulture) + "|" + blockColor.a.ToString(CultureInfo.InvariantCulture) + ";"; // Block Color
 		}
-		return inputString;
+		return outputString;
 	}
 
 	private void StringToDecorationBlocks(string input, int activeChapter, bool populateSubLists, bool enlistBlocksToDelete)  {
@@ -296,10 +296,10 @@ public class WorldDataHandler : MonoBehaviour {
 	// Mode: 1 => Save Binary, 2 => Load Binary, 3 => Save Encrypted, 4 => Load Encrypted (Encryption Type: AES)
 	private PersistentData ReviseData(int mode, PersistentData gameData) {
 		// Hardcoded 256 bit AES key
-		byte[] xorByteArray = System.Text.Encoding.ASCII.GetBytes("REPLACE_WITH_32_BYTE_SECRET_KEY!");
+		byte[] aesKey = System.Text.Encoding.ASCII.GetBytes("REPLACE_WITH_32_BYTE_SECRET_KEY!");
 
 		RijndaelManaged aesCryptography = new RijndaelManaged();
-		aesCryptography.Key = xorByteArray;
+		aesCryptography.Key = aesKey;
 		aesCryptography.Mode = CipherMode.CBC;
 		aesCryptography.Padding = PaddingMode.PKCS7;
 		aesCryptography.IV = new byte[16]; // one fixed IV, so that a save reads back
@@ -361,16 +361,16 @@ public class WorldDataHandler : MonoBehaviour {
 	}
 
 	public string BuildingBlocksToString() {
-		string inputString = string.Empty;
+		string outputString = string.Empty;
 		foreach (GameObject buildingBlock in completeBuildingBlockList) {
 			Color blockColor = buildingBlock.GetComponentInChildren<SpriteRenderer>().color;
-			inputString += buildingBlock.name + "," + buildingBlock.tag + "," +
+			outputString += buildingBlock.name + "," + buildingBlock.tag + "," +
 			buildingBlock.transform.position.x.ToString(CultureInfo.InvariantCulture) + "|" + buildingBlock.transform.position.y.ToString(CultureInfo.InvariantCulture) + "|" + buildingBlock.transform.position.z.ToString(CultureInfo.InvariantCulture) + "," + // Position
 			buildingBlock.transform.rotation.x.ToString(CultureInfo.InvariantCulture) + "|" + buildingBlock.transform.rotation.y.ToString(CultureInfo.InvariantCulture) + "|" + buildingBlock.transform.rotation.z.ToString(CultureInfo.InvariantCulture) + "|" + buildingBlock.transform.rotation.w.ToString(CultureInfo.InvariantCulture) + "," + // Rotation
 			buildingBlock.GetComponent<Rigidbody2D>().freezeRotation + "," +  // Freeze Rotation
 			blockColor.r.ToString(CultureInfo.InvariantCulture) + "|" + blockColor.g.ToString(CultureInfo.InvariantCulture) + "|" + blockColor.b.ToString(CultureInfo.InvariantCulture) + "|" + blockColor.a.ToString(CultureInfo.InvariantCulture) + ";"; // Block Color
 		}
-		return inputString;
+		return outputString;
 	}
 
 	public IEnumerator StringToBuildingBlocks(string input, string decorationBlocksString, int activeChapter, bool populateSubLists, bool enlistBlocksToDelete)  {
@@ -591,57 +591,57 @@ public class WorldDataHandler : MonoBehaviour {
 	}
 
 	public void SaveDataToFile(bool useAutoSave) {
-		// Create incoming gamedata object with correct assets
-		PersistentData incomingGameData = new PersistentData();
-		incomingGameData.dataVersion = dataVersion;
-		incomingGameData.currentChapter = currentChapter;
-		incomingGameData.reachedChapter = reachedChapter;
-		incomingGameData.worldPoints = worldPoints;
-		incomingGameData.worldTopCameraBorder = worldTopCameraBorder; // Position of the border where the camera has to be limited
-		incomingGameData.lastLevelHadRed = lastLevelHadRed;
-		incomingGameData.lastDecoLimitReached = lastDecoLimitReached;
-		incomingGameData.localMultiPurposeStorage = localMultiPurposeStorage;
-		incomingGameData.menuButtonsString = MenuButtonsToString(scriptsGameObject.GetComponent<ObjectCreationLogic>().buttonList);
+		// Create outgoing gamedata object with correct assets
+		PersistentData outgoingGameData = new PersistentData();
+		outgoingGameData.dataVersion = dataVersion;
+		outgoingGameData.currentChapter = currentChapter;
+		outgoingGameData.reachedChapter = reachedChapter;
+		outgoingGameData.worldPoints = worldPoints;
+		outgoingGameData.worldTopCameraBorder = worldTopCameraBorder; // Position of the border where the camera has to be limited
+		outgoingGameData.lastLevelHadRed = lastLevelHadRed;
+		outgoingGameData.lastDecoLimitReached = lastDecoLimitReached;
+		outgoingGameData.localMultiPurposeStorage = localMultiPurposeStorage;
+		outgoingGameData.menuButtonsString = MenuButtonsToString(scriptsGameObject.GetComponent<ObjectCreationLogic>().buttonList);
 		// Store current chapter information
 		StoreChapterInformation(currentChapter);
-		incomingGameData.chapter1Points = chapter1Points;
-		incomingGameData.chapter2Points = chapter2Points;
-		incomingGameData.chapter3Points = chapter3Points;
-		incomingGameData.chapter4Points = chapter4Points;
-		incomingGameData.chapter5Points = chapter5Points;
-		incomingGameData.chapter6Points = chapter6Points;
-		incomingGameData.chapter1CurrentStage = chapter1CurrentStage;
-		incomingGameData.chapter2CurrentStage = chapter2CurrentStage;
-		incomingGameData.chapter3CurrentStage = chapter3CurrentStage;
-		incomingGameData.chapter4CurrentStage = chapter4CurrentStage;
-		incomingGameData.chapter5CurrentStage = chapter5CurrentStage;
-		incomingGameData.chapter6CurrentStage = chapter6CurrentStage;
-		incomingGameData.chapter1BonusItemOverflow = chapter1BonusItemOverflow;
-		incomingGameData.chapter2BonusItemOverflow = chapter2BonusItemOverflow;
-		incomingGameData.chapter3BonusItemOverflow = chapter3BonusItemOverflow;
-		incomingGameData.chapter4BonusItemOverflow = chapter4BonusItemOverflow;
-		incomingGameData.chapter5BonusItemOverflow = chapter5BonusItemOverflow;
-		incomingGameData.chapter6BonusItemOverflow = chapter6BonusItemOverflow;
-		incomingGameData.chapter1BonusItemsString = chapter1BonusItemsString;
-		incomingGameData.chapter2BonusItemsString = chapter2BonusItemsString;
-		incomingGameData.chapter3BonusItemsString = chapter3BonusItemsString;
-		incomingGameData.chapter4BonusItemsString = chapter4BonusItemsString;
-		incomingGameData.chapter5BonusItemsString = chapter5BonusItemsString;
-		incomingGameData.chapter6BonusItemsString = chapter6BonusItemsString;
-		incomingGameData.chapter1BuildingBlocksString = chapter1BuildingBlocksString;
-		incomingGameData.chapter2BuildingBlocksString = chapter2BuildingBlocksString;
-		incomingGameData.chapter3BuildingBlocksString = chapter3BuildingBlocksString;
-		incomingGameData.chapter4BuildingBlocksString = chapter4BuildingBlocksString;
-		incomingGameData.chapter5BuildingBlocksString = chapter5BuildingBlocksString;
-		incomingGameData.chapter6BuildingBlocksString = chapter6BuildingBlocksString;
-		incomingGameData.chapter1DecorationBlocksString = chapter1DecorationBlocksString;
-		incomingGameData.chapter2DecorationBlocksString = chapter2DecorationBlocksString;
-		incomingGameData.chapter3DecorationBlocksString = chapter3DecorationBlocksString;
-		incomingGameData.chapter4DecorationBlocksString = chapter4DecorationBlocksString;
-		incomingGameData.chapter5DecorationBlocksString = chapter5DecorationBlocksString;
-		incomingGameData.chapter6DecorationBlocksString = chapter6DecorationBlocksString;
+		outgoingGameData.chapter1Points = chapter1Points;
+		outgoingGameData.chapter2Points = chapter2Points;
+		outgoingGameData.chapter3Points = chapter3Points;
+		outgoingGameData.chapter4Points = chapter4Points;
+		outgoingGameData.chapter5Points = chapter5Points;
+		outgoingGameData.chapter6Points = chapter6Points;
+		outgoingGameData.chapter1CurrentStage = chapter1CurrentStage;
+		outgoingGameData.chapter2CurrentStage = chapter2CurrentStage;
+		outgoingGameData.chapter3CurrentStage = chapter3CurrentStage;
+		outgoingGameData.chapter4CurrentStage = chapter4CurrentStage;
+		outgoingGameData.chapter5CurrentStage = chapter5CurrentStage;
+		outgoingGameData.chapter6CurrentStage = chapter6CurrentStage;
+		outgoingGameData.chapter1BonusItemOverflow = chapter1BonusItemOverflow;
+		outgoingGameData.chapter2BonusItemOverflow = chapter2BonusItemOverflow;
+		outgoingGameData.chapter3BonusItemOverflow = chapter3BonusItemOverflow;
+		outgoingGameData.chapter4BonusItemOverflow = chapter4BonusItemOverflow;
+		outgoingGameData.chapter5BonusItemOverflow = chapter5BonusItemOverflow;
+		outgoingGameData.chapter6BonusItemOverflow = chapter6BonusItemOverflow;
+		outgoingGameData.chapter1BonusItemsString = chapter1BonusItemsString;
+		outgoingGameData.chapter2BonusItemsString = chapter2BonusItemsString;
+		outgoingGameData.chapter3BonusItemsString = chapter3BonusItemsString;
+		outgoingGameData.chapter4BonusItemsString = chapter4BonusItemsString;
+		outgoingGameData.chapter5BonusItemsString = chapter5BonusItemsString;
+		outgoingGameData.chapter6BonusItemsString = chapter6BonusItemsString;
+		outgoingGameData.chapter1BuildingBlocksString = chapter1BuildingBlocksString;
+		outgoingGameData.chapter2BuildingBlocksString = chapter2BuildingBlocksString;
+		outgoingGameData.chapter3BuildingBlocksString = chapter3BuildingBlocksString;
+		outgoingGameData.chapter4BuildingBlocksString = chapter4BuildingBlocksString;
+		outgoingGameData.chapter5BuildingBlocksString = chapter5BuildingBlocksString;
+		outgoingGameData.chapter6BuildingBlocksString = chapter6BuildingBlocksString;
+		outgoingGameData.chapter1DecorationBlocksString = chapter1DecorationBlocksString;
+		outgoingGameData.chapter2DecorationBlocksString = chapter2DecorationBlocksString;
+		outgoingGameData.chapter3DecorationBlocksString = chapter3DecorationBlocksString;
+		outgoingGameData.chapter4DecorationBlocksString = chapter4DecorationBlocksString;
+		outgoingGameData.chapter5DecorationBlocksString = chapter5DecorationBlocksString;
+		outgoingGameData.chapter6DecorationBlocksString = chapter6DecorationBlocksString;
 		// Save gamedata object in encrypted mode, mode 1 => "Save Binary Data", mode 3 => "Save Encrypted Data"
-		ReviseData(3, incomingGameData);
+		ReviseData(3, outgoingGameData);
 
 		// Save Autosave File separately
 		if (useAutoSave) {

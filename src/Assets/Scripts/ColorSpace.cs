@@ -26,10 +26,10 @@ public class ColorSpace : MonoBehaviour
 		
 		colorDisplayGUITexture = colorDisplay.GetComponent<GUITexture>();
 
-		Vector3 tempVector = Camera.main.ViewportToScreenPoint(transform.position);
+		Vector3 screenCenter = Camera.main.ViewportToScreenPoint(transform.position);
 
 		textureShrinkFactorsVector = new Vector3(colorSpace2DTexture.width / colorSpaceGUITexture.GetScreenRect().width, colorSpace2DTexture.height / colorSpaceGUITexture.GetScreenRect().height, 0f);
-		textureLowerLeftCornerVector = new Vector3(tempVector.x - colorSpaceGUITexture.GetScreenRect().width / 2, tempVector.y - colorSpaceGUITexture.GetScreenRect().height / 2, 0f);
+		textureLowerLeftCornerVector = new Vector3(screenCenter.x - colorSpaceGUITexture.GetScreenRect().width / 2, screenCenter.y - colorSpaceGUITexture.GetScreenRect().height / 2, 0f);
 	}
 
 	public void OnGUI()

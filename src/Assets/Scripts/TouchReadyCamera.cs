@@ -60,18 +60,11 @@ public class TouchReadyCamera : MonoBehaviour
         }
         //This is the max zoom outward
         float xCenter = (leftCameraBorder + rightCameraBorder) / 2;
-        while (true)
+        while (maxZoom < 401 && xCenter - maxZoom * GetComponent<Camera>().aspect > leftCameraBorder && xCenter + maxZoom * GetComponent<Camera>().aspect < rightCameraBorder)//supposed to be 402, but to save value of 402 avoid crossing the boundaries
         {
-            if (maxZoom < 401 && xCenter - maxZoom * GetComponent<Camera>().aspect > leftCameraBorder && xCenter + maxZoom * GetComponent<Camera>().aspect < rightCameraBorder)//supposed to be 402, but to save value of 402 avoid crossing the boundaries
-            {
-                maxZoom++;
-            }
-            else
-            {
-                maxZoom--;
-                break;
-            }
+            maxZoom++;
         }
+        maxZoom--;
         maxZoom = (int)(maxZoom * maxZoomPercentage);
     }
 
@@ -159,12 +152,12 @@ public class TouchReadyCamera : MonoBehaviour
                     }
 
                     //Find the current position of each touch.
-                    Vector3 touchZeroPrevPos = touchZero.position;
-                    Vector3 touchOnePrevPos = touchOne.position;
+                    Vector3 touchZeroPos = touchZero.position;
+                    Vector3 touchOnePos = touchOne.position;
 
                     //Find the difference in two touches
-                    Vector3 touchDeltaMag = touchZeroPrevPos - touchOnePrevPos;
-                    Vector3 prevTouchDeltaMag = (touchZero.position - touchZero.deltaPosition) - (touchOne.position - touchOne.deltaPosition);
+                    Vector3 touchDelta = touchZeroPos - touchOnePos;
+                    Vector3 prevTouchDelta = (touchZero.position - touchZero.deltaPosition) - (touchOne.position - touchOne.deltaPosition);
 
                     float pinchDivider;
                     if (Camera.main.orthographicSize <= timerLogic.cameraZoomValue)
@@ -179,7 +172,7 @@ public class TouchReadyCamera : MonoBehaviour
                     {
                         pinchDivider = 2f;
                     }
-                    float deltaMagnitudeDifference = (touchDeltaMag.magnitude - prevTouchDeltaMag.magnitude) / pinchDivider;
+                    float deltaMagnitudeDifference = (touchDelta.magnitude - prevTouchDelta.magnitude) / pinchDivider;
 
                     pinchedSize -= deltaMagnitudeDifference;
 

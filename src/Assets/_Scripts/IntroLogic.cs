@@ -508,8 +508,6 @@ public class IntroLogic : MonoBehaviour {
 		if (soundActive) {
 			soundLogic.PlayThunderSound ();
 		}
-			
-		maximumHeight = 0;
 	}
 
 
@@ -624,16 +622,16 @@ public class IntroLogic : MonoBehaviour {
     }
 
 
-	public void ActivateIntroText(int currentStoryPart){
+	public void ActivateIntroText(int introTextNumber){
 
 		//Display certain UI text
-		introTextContainer.transform.GetChild (currentStoryPart - 1).gameObject.SetActive (true);
+		introTextContainer.transform.GetChild (introTextNumber - 1).gameObject.SetActive (true);
 	}
 
-	public void DeactivateIntroText(int currentStoryPart){
+	public void DeactivateIntroText(int introTextNumber){
 
 		//Deactivate certain UI text
-		introTextContainer.transform.GetChild (currentStoryPart - 1).gameObject.SetActive (false);
+		introTextContainer.transform.GetChild (introTextNumber - 1).gameObject.SetActive (false);
 	}
 
 	/// <summary>
@@ -891,7 +889,7 @@ public class IntroLogic : MonoBehaviour {
 
 				//Lerp size / position between start and end
 				Camera.main.orthographicSize -= 2;
-				Camera.main.transform.position = Vector3.Lerp (cameraStartingPosition, cameraEndingPosition, (i + 1) * (1.0f / (float)numberOfEvents));
+				Camera.main.transform.position = Vector3.Lerp (cameraStartingPosition, cameraEndingPosition, (i + 1) * (1.0f / numberOfEvents));
 
 				//Put camera back into place if it slightly overshoots
 				if (Camera.main.orthographicSize < newCameraSize) {
@@ -947,7 +945,7 @@ public class IntroLogic : MonoBehaviour {
 
 				//Lerp size / position between start and end
 				Camera.main.orthographicSize += 2;
-				Camera.main.transform.position = Vector3.Lerp (cameraStartingPosition, cameraEndingPosition, (i + 1) * (4.0f / (float)numberOfEvents));
+				Camera.main.transform.position = Vector3.Lerp (cameraStartingPosition, cameraEndingPosition, (i + 1) * (4.0f / numberOfEvents));
 
 
 				//Put camera back into place if it slightly overshoots

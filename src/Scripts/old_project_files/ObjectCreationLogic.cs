@@ -167,75 +167,75 @@ public class ObjectCreationLogic : MonoBehaviour {
     float RoundToPosition(float positionInput)
     {
         float positionFactor;
-        float decimalPlaces;
-        float returnValue;
+        float snappedPosition;
+        float fraction;
         float minmaxDifference = 0.005f;
 
         positionFactor = referenceBlockPrefab.GetComponent<Renderer>().bounds.max.x
             - referenceBlockPrefab.GetComponent<Renderer>().bounds.min.x
             + minmaxDifference;
-        decimalPlaces = Mathf.Floor(positionInput/positionFactor);
-        returnValue = (positionInput / positionFactor - decimalPlaces);
+        snappedPosition = Mathf.Floor(positionInput/positionFactor);
+        fraction = (positionInput / positionFactor - snappedPosition);
 
         if (activeBlockPrefab.name.Contains("Shifted") || (activeBlockPrefab.name.Contains("AlignLeft") || activeBlockPrefab.name.Contains("AlignRight")) && (!activeBlockPrefab.name.Contains("Free") && !activeBlockPrefab.name.Contains("Wedge")))
         {
-            if (returnValue <= 0.25)
+            if (fraction <= 0.25)
             {
-                decimalPlaces += 0.25f;
+                snappedPosition += 0.25f;
             }
-            else if (returnValue <= 0.75)
+            else if (fraction <= 0.75)
             {
-                decimalPlaces += 0.75f;
+                snappedPosition += 0.75f;
             }
             else
             {
-                decimalPlaces += 1.25f;
+                snappedPosition += 1.25f;
             }
-            decimalPlaces *= positionFactor;
-            decimalPlaces -= 0.424f;
+            snappedPosition *= positionFactor;
+            snappedPosition -= 0.424f;
         }
         else if (!activeBlockPrefab.name.Contains("Free") && !activeBlockPrefab.name.Contains("Wedge"))
         {
-            if(returnValue > 0.5)
+            if(fraction > 0.5)
             {
-                decimalPlaces += 0.75f;
+                snappedPosition += 0.75f;
             }
             else
             {
-                decimalPlaces += 0.25f;
+                snappedPosition += 0.25f;
             }
-            decimalPlaces *= positionFactor;
+            snappedPosition *= positionFactor;
         }
         else
         {
-            decimalPlaces = positionInput;
+            snappedPosition = positionInput;
         }
 
-        return decimalPlaces;
+        return snappedPosition;
     }
 
     void CalculateActionCodeIndexPosition(int currentPosition, bool ascending)
     {
-        int returnValue = 0;
+        int newPosition = 0;
 
         if (ascending && currentPosition+1 > undoSteps-1 )
         {
-            returnValue = 0;
+            newPosition = 0;
         }
         else if (ascending)
         {
-            returnValue = currentPosition + 1;
+            newPosition = currentPosition + 1;
         }
         else if (currentPosition-1 < 0)
         {
-            returnValue = undoSteps-1;
+            newPosition = undoSteps-1;
         }
         else
         {
-            returnValue = currentPosition - 1;
+            newPosition = currentPosition - 1;
         }
 
-        lastActionIndexPosition = returnValue;
+        lastActionIndexPosition = newPosition;
     }
 
     void ClearMostRecentBlocks(bool clearBuildingBlocks, bool clearDecoBlocks)
@@ -410,7 +410,7 @@ public class ObjectCreationLogic : MonoBehaviour {
     {
         List<GameObject> activeBuildingBlockList = gameObject.GetComponent<TimerLogic>().activeBuildingBlockList;
         int groupCounter = 0;
-        int randomPosition;
+        int randomIndex;
         float randomActiveBlockXPosition = 0;
         float randomActiveBlockYPosition = 0;
         stopDropCreation = false;
@@ -421,11 +421,11 @@ public class ObjectCreationLogic : MonoBehaviour {
             if (activeBuildingBlockList.Count > 0)
             {
                 Transform acidDropTransform = (Transform)Instantiate(acidDropPrefab);
-                randomPosition = UnityEngine.Random.Range(0, activeBuildingBlockList.Count);
+                randomIndex = UnityEngine.Random.Range(0, activeBuildingBlockList.Count);
 
-                if (!activeBuildingBlockList[randomPosition].Equals(null))
+                if (!activeBuildingBlockList[randomIndex].Equals(null))
                 {
-                    randomActiveBlockXPosition = activeBuildingBlockList[randomPosition].transform.position.x;
+                    randomActiveBlockXPosition = activeBuildingBlockList[randomIndex].transform.position.x;
                 }
 
                 randomActiveBlockXPosition = randomActiveBlockXPosition + UnityEngine.Random.Range(-10f, 10f);
@@ -655,8 +655,8 @@ public class ObjectCreationLogic : MonoBehaviour {
                                     if (lastActionColoredBlocks[lastActionIndexPosition].name.Contains("Lantern"))
                                     {
                                         
-                                        Color newParentColor = new Color(lastActionBlockNewColors[lastActionIndexPosition].r, lastActionBlockNewColors[lastActionIndexPosition].g, lastActionBlockNewColors[lastActionIndexPosition].b, 0.9375f);
-                                        lastActionColoredBlocks[lastActionIndexPosition].transform.GetChild(0).GetComponentInChildren<SpriteRenderer>().color = newParentColor;
+                                        Color fadedColor = new Color(lastActionBlockNewColors[lastActionIndexPosition].r, lastActionBlockNewColors[lastActionIndexPosition].g, lastActionBlockNewColors[lastActionIndexPosition].b, 0.9375f);
+                                        lastActionColoredBlocks[lastActionIndexPosition].transform.GetChild(0).GetComponentInChildren<SpriteRenderer>().color = fadedColor;
                                         lastActionColoredBlocks[lastActionIndexPosition].transform.GetChild(2).GetComponentInChildren<SpriteRenderer>().color = lastActionBlockNewColors[lastActionIndexPosition];
                                     }
 
@@ -764,8 +764,8 @@ public class ObjectCreationLogic : MonoBehaviour {
                         lastActionColoredBlocks[lastActionIndexPosition].GetComponentInChildren<SpriteRenderer>().color = lastActionBlockOldColors[lastActionIndexPosition];
                         if (lastActionColoredBlocks[lastActionIndexPosition].name.Contains("Lantern"))
                         {
-                            Color newParentColor = new Color(lastActionBlockOldColors[lastActionIndexPosition].r, lastActionBlockOldColors[lastActionIndexPosition].g, lastActionBlockOldColors[lastActionIndexPosition].b, 0.9375f);
-                            lastActionColoredBlocks[lastActionIndexPosition].transform.GetChild(0).GetComponentInChildren<SpriteRenderer>().color = newParentColor;
+                            Color fadedColor = new Color(lastActionBlockOldColors[lastActionIndexPosition].r, lastActionBlockOldColors[lastActionIndexPosition].g, lastActionBlockOldColors[lastActionIndexPosition].b, 0.9375f);
+                            lastActionColoredBlocks[lastActionIndexPosition].transform.GetChild(0).GetComponentInChildren<SpriteRenderer>().color = fadedColor;
                             lastActionColoredBlocks[lastActionIndexPosition].transform.GetChild(2).GetComponentInChildren<SpriteRenderer>().color = lastActionBlockOldColors[lastActionIndexPosition];
                         }
 

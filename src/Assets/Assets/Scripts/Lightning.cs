@@ -137,7 +137,7 @@ public class Lightning : MonoBehaviour
 		fadingBolts.Add(boltNumber);
 
 		//Get the bolt to be faded
-		List<LightningBoltSegment> lightningBoltSegment = lightningBolts[boltNumber];
+		List<LightningBoltSegment> lightningBoltSegments = lightningBolts[boltNumber];
 
 		//This determines how long until it is completely faded ("Decreasing alpha by 0.1 every timepoint")
 		for(int count=0; count<10; count++)
@@ -145,7 +145,7 @@ public class Lightning : MonoBehaviour
 			yield return new WaitForSeconds(fadingTime);
 
 			//Fade it as it goes on
-			foreach(LightningBoltSegment segment in lightningBoltSegment)
+			foreach(LightningBoltSegment segment in lightningBoltSegments)
 			{
 				SpriteRenderer renderer = segment.lightningBoltSegmentInstance.GetComponent<SpriteRenderer>();
 				Color newColor = renderer.color;
@@ -155,7 +155,7 @@ public class Lightning : MonoBehaviour
 		}
 
 		//Destroy the graphical bolt
-		foreach(LightningBoltSegment segment in lightningBoltSegment)
+		foreach(LightningBoltSegment segment in lightningBoltSegments)
 		{
 			Destroy(segment.lightningBoltSegmentInstance);
 		}

@@ -49,7 +49,7 @@ public class IntroCamera : MonoBehaviour
                     if (Input.GetMouseButton(0) && singleMouseButtonDownRegistered && movementAllowed)
                     {
                         Vector3 pos = new Vector3(Input.mousePosition.x, Input.mousePosition.y, 0);
-                        pos = (Vector3)(GetComponent<Camera>().ScreenToWorldPoint(pos));
+                        pos = GetComponent<Camera>().ScreenToWorldPoint(pos);
                         Vector3 shift = initialPosition - pos;
                         transform.position += shift;
                     }
@@ -71,7 +71,7 @@ public class IntroCamera : MonoBehaviour
             }
             else if (Input.touchCount == 2 && !introLogic.simulationStarted && zoomingAllowed)
             {
-                // Zooming Out and In on mobile platforms. Part 1/2
+                // Zooming Out and In on mobile platforms.
 
                 //  At least two touches are required. Let's check touches to capture
                 //  If there is any. And record the number of touches.
@@ -85,11 +85,11 @@ public class IntroCamera : MonoBehaviour
                     pinchedSize = Camera.main.orthographicSize;
                 }
                 //  Let's calculate the change.
-                Vector3 tp0 = (Vector3)t0.position;
-                Vector3 tp1 = (Vector3)t1.position;
+                Vector3 tp0 = t0.position;
+                Vector3 tp1 = t1.position;
 
-                Vector3 dp0 = (Vector3)(t0.position - t0.deltaPosition);
-                Vector3 dp1 = (Vector3)(t1.position - t1.deltaPosition);
+                Vector3 dp0 = t0.position - t0.deltaPosition;
+                Vector3 dp1 = t1.position - t1.deltaPosition;
 
                 float currentDis = (tp0 - tp1).magnitude;
                 float prevDis = (dp0 - dp1).magnitude;
